@@ -1,0 +1,77 @@
+using System.ComponentModel;
+using System.Windows.Forms;
+
+
+namespace Telerik.RadGridDesign
+{
+	internal sealed class BordersPropertyPage: PropertyPageBase
+	{
+        private const int IDX_FORMAT = 0;
+        private const int IDX_PAGING = 1;
+        private const int IDX_DATA = 2;
+        private const int IDX_BORDERS = 3;
+
+        private BordersEditorControl BrdOpt { get { return (BordersEditorControl)this.Controls[0]; } }
+
+
+        private void InitializeControl()
+        {
+            this.Icon = System.Drawing.SystemIcons.Application;
+            this.Text = "Borders";
+
+            // Clear all controls first, just in case
+            this.Controls.Clear();
+
+            Control piControl = new BordersEditorControl();
+            this.Controls.Add(piControl);
+
+            this.Size = new System.Drawing.Size(464, 432);
+
+            // Make sure properties get saved when page is left.
+            this.CommitOnDeactivate = true;
+        }
+
+        private void InitializeComponent()
+        {
+        }
+
+        protected override void LoadComponent()
+        {
+            InitializeComponent();
+            this.BrdOpt.LoadControl();
+        }
+
+        protected override void SaveComponent()
+        {
+            this.BrdOpt.SaveControl();
+        }
+
+        public override void SetComponent(IComponent component)
+        {
+            base.SetComponent(component);
+            this.InitializeControl();
+        }
+
+        protected override string HelpKeyword
+        {
+            get
+            {
+                if (this.IsDataGrid)
+                {
+                    return "net.Asp.DataGridProperties.Borders";
+                }
+                return "net.Asp.DataListProperties.Borders";
+            }
+        }
+
+        internal new bool HasChanges()
+        {
+            return base.HasChanges();
+        }
+
+        internal new void ApplySettings()
+        {
+            base.ApplySettings();
+        }
+	}
+}

@@ -1,0 +1,9 @@
+namespace Telerik.WebControls
+{
+	internal class GridSupportHelper
+	{
+		public GridSupportHelper()
+		{
+		}
+	}
+}
