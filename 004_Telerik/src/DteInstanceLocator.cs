@@ -69,7 +69,7 @@ internal class DteInstanceLocator
         string pmkPrefix = "!VisualStudio.DTE.7";
 
         // We should always be able to access the current process from the same process. (no special rights)
-        int currentProcessID = Process.GetCurrentProcess().Id;
+        int currentProcessID = System.Diagnostics.Process.GetCurrentProcess().Id;
         DTE dte = _getDTE(pmkPrefix, currentProcessID.ToString());
 
         if (dte == null)

@@ -71,6 +71,7 @@ namespace GridUserControlEditFormCS1 {
         ///</summary>
         private void InitializeComponent() {
             this.Load += new System.EventHandler(this.Page_Load);
+            this.DataBinding += new System.EventHandler(this.EmployeeDetails_DataBinding);
         }
         #endregion
     }

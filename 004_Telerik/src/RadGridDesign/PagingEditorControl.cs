@@ -27,7 +27,7 @@ namespace Telerik.RadGridDesign
 			base.Dispose( disposing );
 		}
 
-		public override void LoadFromSettings()
+		public override void LoadSettings()
 		{
 			DesignOptions data = GridEditor.Settings;
 
@@ -50,7 +50,7 @@ namespace Telerik.RadGridDesign
 			UpdateState();
 		}
 
-		public override void SaveToSettings()
+		public override void SaveSettings()
 		{
 			DesignOptions data = GridEditor.Settings;
 			GridPagerStyle pager = data.PagerStyle;

@@ -6,10 +6,10 @@ namespace Telerik.RadGridDesign
 {
 	internal sealed class BordersPropertyPage: PropertyPageBase
 	{
-        private const int IDX_FORMAT = 0;
-        private const int IDX_PAGING = 1;
-        private const int IDX_DATA = 2;
-        private const int IDX_BORDERS = 3;
+        internal const int IDX_FORMAT = 0;
+        internal const int IDX_PAGING = 1;
+        internal const int IDX_DATA = 2;
+        internal const int IDX_BORDERS = 3;
 
         private BordersEditorControl BrdOpt { get { return (BordersEditorControl)this.Controls[0]; } }
 
@@ -38,12 +38,12 @@ namespace Telerik.RadGridDesign
         protected override void LoadComponent()
         {
             InitializeComponent();
-            this.BrdOpt.LoadControl();
+            this.BrdOpt.LoadSettings();
         }
 
         protected override void SaveComponent()
         {
-            this.BrdOpt.SaveControl();
+            this.BrdOpt.SaveSettings();
         }
 
         public override void SetComponent(IComponent component)

@@ -28,12 +28,12 @@ namespace Telerik.RadGridDesign
 
 		protected override void LoadComponent ()
 		{
-			this.FormatControl.LoadControl();
+			this.FormatControl.LoadSettings();
 		}
 
 		protected override void SaveComponent()
 		{
-			this.FormatControl.SaveControl();
+			this.FormatControl.SaveSettings();
 		}
 
 		protected override string HelpKeyword

@@ -33,11 +33,11 @@ namespace Telerik.RadGridDesign
 			//
 			this.InitializeComponent();
 
-			this.PagingControl.LoadControl();
+			this.PagingControl.LoadSettings();
         }
         protected override void SaveComponent()
         {
-            this.PagingControl.SaveControl();
+            this.PagingControl.SaveSettings();
         }
 
 		public override void SetComponent(IComponent component)

@@ -110,7 +110,7 @@ namespace Telerik.WebControls
 				switch (args)
 				{
 					case "NextPage":
-						if (_owner.CurrentPageIndex < _owner.PageCount)
+						if (_owner.CurrentPageIndex < _owner.PageCount - 1)
 						{
 							_owner.CurrentPageIndex++;
 							_owner.Rebind();

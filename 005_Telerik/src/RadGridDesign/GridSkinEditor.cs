@@ -63,7 +63,7 @@ namespace Telerik.RadGridDesign
 				pb.Size = new Size (211, 122);
 				// Each theme folder is expected to hold a preview named after the folder, for
 				// example Outlook\Outlook.gif.
-				pb.Load(skinDir + "\\" + name + ".gif");
+				pb.Load(System.IO.Path.Combine(skinDir, name + ".gif"));
 
 				// The folder name serves as both image key and item text, so the ListView matches
 				// items to pictures by name.

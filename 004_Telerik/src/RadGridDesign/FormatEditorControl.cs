@@ -1,0 +1,218 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Globalization;
+using FontUnit = System.Web.UI.WebControls.FontUnit;
+using Style = System.Web.UI.WebControls.Style;
+using System.Windows.Forms;
+
+namespace Telerik.RadGridDesign
+{
+	/// <summary>
+	/// The Format page: colours and font of each style of the table. The styles are edited on copies
+	/// and written back on save.
+	/// </summary>
+	[ToolboxItem(false)]
+	internal class FormatEditorControl : GridSettingsPageBase, IGridSettingsPage
+	{
+		private Style[] styles;
+		private int current = -1;
+
+		private SectionLabel objectsLabel;
+		private ListBox stylesList;
+		private SectionLabel appearanceLabel;
+		private TextBox foreColorEdit;
+		private TextBox backColorEdit;
+		private TextBox fontNameEdit;
+		private TextBox fontSizeEdit;
+		private CheckBox boldCheck;
+		private CheckBox italicCheck;
+		private CheckBox underlineCheck;
+
+		public FormatEditorControl()
+		{
+			InitializeComponent();
+		}
+
+		// In the order of the names in stylesList.
+		private Style[] GetStyles()
+		{
+			DesignOptions data = GridEditor.Settings;
+			return new Style[] { data.ControlStyle, data.HeaderStyle, data.FooterStyle, data.ItemStyle, data.AlternatingItemStyle, data.SelectedItemStyle, data.EditItemStyle, data.GroupHeaderItemStyle };
+		}
+
+		public override void LoadSettings()
+		{
+			Style[] settings = GetStyles();
+			styles = new Style[settings.Length];
+			for (int i = 0; i < settings.Length; i++)
+			{
+				// A copy of the same type keeps the settings only that type has (a table's cell padding).
+				styles[i] = (Style)Activator.CreateInstance(settings[i].GetType());
+				styles[i].CopyFrom(settings[i]);
+			}
+			current = -1;
+			stylesList.SelectedIndex = -1;
+			stylesList.SelectedIndex = 0;
+		}
+
+		public override void SaveSettings()
+		{
+			StoreStyle(styles[current]);
+			Style[] settings = GetStyles();
+			for (int i = 0; i < settings.Length; i++)
+			{
+				settings[i].Reset();
+				settings[i].CopyFrom(styles[i]);
+			}
+		}
+
+		private void ShowStyle(Style style)
+		{
+			foreColorEdit.Text = ColorTranslator.ToHtml(style.ForeColor);
+			backColorEdit.Text = ColorTranslator.ToHtml(style.BackColor);
+			fontNameEdit.Text = style.Font.Name;
+			fontSizeEdit.Text = style.Font.Size.ToString(CultureInfo.InvariantCulture);
+			boldCheck.Checked = style.Font.Bold;
+			italicCheck.Checked = style.Font.Italic;
+			underlineCheck.Checked = style.Font.Underline;
+		}
+
+		// Only what differs from the style is written, so that untouched settings stay unset.
+		private void StoreStyle(Style style)
+		{
+			Color foreColor = ParseColor(foreColorEdit, style.ForeColor);
+			if (foreColor != style.ForeColor)
+			{
+				style.ForeColor = foreColor;
+			}
+			Color backColor = ParseColor(backColorEdit, style.BackColor);
+			if (backColor != style.BackColor)
+			{
+				style.BackColor = backColor;
+			}
+			if (fontNameEdit.Text.Trim() != style.Font.Name)
+			{
+				style.Font.Name = fontNameEdit.Text.Trim();
+			}
+			try
+			{
+				FontUnit size = FontUnit.Parse(fontSizeEdit.Text.Trim(), CultureInfo.InvariantCulture);
+				if (size != style.Font.Size)
+				{
+					style.Font.Size = size;
+				}
+			}
+			catch (FormatException)
+			{
+				fontSizeEdit.Text = style.Font.Size.ToString(CultureInfo.InvariantCulture);
+			}
+			if (boldCheck.Checked != style.Font.Bold)
+			{
+				style.Font.Bold = boldCheck.Checked;
+			}
+			if (italicCheck.Checked != style.Font.Italic)
+			{
+				style.Font.Italic = italicCheck.Checked;
+			}
+			if (underlineCheck.Checked != style.Font.Underline)
+			{
+				style.Font.Underline = underlineCheck.Checked;
+			}
+		}
+
+		// A colour name or #RRGGBB; empty text is no colour. Text that is neither leaves the colour as
+		// it was and resets the box from it.
+		internal static Color ParseColor(TextBox edit, Color current)
+		{
+			try
+			{
+				return ColorTranslator.FromHtml(edit.Text.Trim());
+			}
+			catch (Exception)
+			{
+				edit.Text = ColorTranslator.ToHtml(current);
+				return current;
+			}
+		}
+
+		private void stylesList_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (current != -1)
+			{
+				StoreStyle(styles[current]);
+			}
+			current = stylesList.SelectedIndex;
+			if (current != -1)
+			{
+				GridEditor.BeginUpdate();
+				ShowStyle(styles[current]);
+				GridEditor.EndUpdate();
+			}
+		}
+
+		private void option_Changed(object sender, EventArgs e)
+		{
+			if (GridEditor.IsPopulating())
+			{
+				return;
+			}
+			GridEditor.SetDirty();
+		}
+
+		private TextBox AddTextBox(string caption, int x, int y, int width)
+		{
+			Label label = new Label();
+			label.Text = caption;
+			label.Bounds = new Rectangle(x, y, width, 14);
+			TextBox edit = new TextBox();
+			edit.Bounds = new Rectangle(x, y + 16, width, 20);
+			edit.TextChanged += new EventHandler(option_Changed);
+			Controls.Add(label);
+			Controls.Add(edit);
+			return edit;
+		}
+
+		private CheckBox AddCheckBox(string caption, int x, int y)
+		{
+			CheckBox check = new CheckBox();
+			check.Text = caption;
+			check.FlatStyle = FlatStyle.System;
+			check.Bounds = new Rectangle(x, y, 100, 18);
+			check.CheckedChanged += new EventHandler(option_Changed);
+			Controls.Add(check);
+			return check;
+		}
+
+		private void InitializeComponent()
+		{
+			SuspendLayout();
+			objectsLabel = new SectionLabel();
+			objectsLabel.Text = "Objects";
+			objectsLabel.Bounds = new Rectangle(4, 4, 160, 16);
+			stylesList = new ListBox();
+			stylesList.Name = "stylesList";
+			stylesList.Items.AddRange(new object[] { "Table", "Header", "Footer", "Items", "Alternating items", "Selected items", "Edit mode items", "Group header items" });
+			stylesList.Bounds = new Rectangle(8, 24, 156, 200);
+			stylesList.SelectedIndexChanged += new EventHandler(stylesList_SelectedIndexChanged);
+			appearanceLabel = new SectionLabel();
+			appearanceLabel.Text = "Appearance";
+			appearanceLabel.Bounds = new Rectangle(176, 4, 280, 16);
+			Controls.Add(objectsLabel);
+			Controls.Add(stylesList);
+			Controls.Add(appearanceLabel);
+			foreColorEdit = AddTextBox("&Fore color:", 184, 24, 120);
+			backColorEdit = AddTextBox("&Back color:", 184, 64, 120);
+			fontNameEdit = AddTextBox("Font &name:", 184, 104, 200);
+			fontSizeEdit = AddTextBox("Font &size:", 184, 144, 80);
+			boldCheck = AddCheckBox("B&old", 184, 188);
+			italicCheck = AddCheckBox("&Italic", 184, 208);
+			underlineCheck = AddCheckBox("&Underline", 184, 228);
+			foreColorEdit.Name = "foreColorEdit";
+			backColorEdit.Name = "backColorEdit";
+			Name = "FormatEditorControl";
+			Size = new Size(464, 385);
+			ResumeLayout(false);
+		}
+	}
+}

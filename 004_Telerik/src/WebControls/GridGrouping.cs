@@ -1,0 +1,309 @@
+using System;
+using System.Collections;
+using System.Text.RegularExpressions;
+
+namespace Telerik.WebControls
+{
+	public enum GridAggregateFunction
+	{
+		None,
+		Sum,
+		Min,
+		Max,
+		Last,
+		First,
+		Count
+	}
+
+	/// <summary>How a group is cut by the page: begun on an earlier page, going on to a later one, or both.</summary>
+	public enum GridGroupSplitMode
+	{
+		Continued = 1,
+		Continues = 2,
+		Both = 3
+	}
+
+	public enum GridGroupsChangingAction
+	{
+		Group
+	}
+
+	[Flags]
+	public enum GridRebindReason
+	{
+		PostBackEvent = 1,
+		DetailTableBinding = 2
+	}
+
+	/// <summary>Kept in the "SplitGroup" cell of a group row cut by the page boundary.</summary>
+	public class GridSplitGroup
+	{
+		private GridGroupSplitMode _mode;
+		private int _groupItemsCount;
+		private int _actualItemCount;
+
+		public GridGroupSplitMode Mode
+		{
+			get { return _mode; }
+			set { _mode = value; }
+		}
+
+		/// <summary>Rows of the whole group.</summary>
+		public int GroupItemsCount
+		{
+			get { return _groupItemsCount; }
+			set { _groupItemsCount = value; }
+		}
+
+		/// <summary>Rows of the group on this page.</summary>
+		public int ActualItemCount
+		{
+			get { return _actualItemCount; }
+			set { _actualItemCount = value; }
+		}
+	}
+
+	public class GridGroupByException : Exception
+	{
+		public GridGroupByException(string message) : base(message)
+		{
+		}
+	}
+
+	[Serializable]
+	public class GridGroupByField
+	{
+		private string _fieldName;
+		private string _fieldAlias;
+		private string _headerText;
+		private GridAggregateFunction _aggregate;
+		private GridSortOrder _sortOrder = GridSortOrder.Ascending;
+
+		public GridGroupByField()
+		{
+		}
+
+		public GridGroupByField(string fieldName, string fieldAlias, GridAggregateFunction aggregate)
+		{
+			_fieldName = fieldName;
+			_fieldAlias = fieldAlias;
+			_aggregate = aggregate;
+		}
+
+		public string FieldName
+		{
+			get { return _fieldName; }
+			set { _fieldName = value; }
+		}
+
+		/// <summary>Column name in the grouped table; an aggregate without alias is named e.g. "CountOrderID".</summary>
+		public string FieldAlias
+		{
+			get
+			{
+				if (_fieldAlias != null && _fieldAlias != "")
+				{
+					return _fieldAlias;
+				}
+				return _aggregate == GridAggregateFunction.None ? _fieldName : _aggregate.ToString() + _fieldName;
+			}
+			set { _fieldAlias = value; }
+		}
+
+		public string HeaderText
+		{
+			get { return _headerText == null || _headerText == "" ? FieldAlias : _headerText; }
+			set { _headerText = value; }
+		}
+
+		public GridAggregateFunction Aggregate
+		{
+			get { return _aggregate; }
+			set { _aggregate = value; }
+		}
+
+		public GridSortOrder SortOrder
+		{
+			get { return _sortOrder; }
+			set { _sortOrder = value; }
+		}
+	}
+
+	/// <summary>
+	/// One grouping level: the fields it groups by and the fields (with aggregates) its group
+	/// header shows. Written as "Country, Count(CustomerID) Customers Group By Country DESC".
+	/// </summary>
+	[Serializable]
+	public class GridGroupByExpression
+	{
+		private static readonly Regex SelectItem = new Regex(@"^(?:(\w+)\(\s*\[?([^\])]+?)\]?\s*\)|\[?([^\]\s]+)\]?)(?:\s+(?:as\s+)?(\w+))?$", RegexOptions.IgnoreCase);
+		private static readonly Regex GroupItem = new Regex(@"^\[?([^\]\s]+)\]?(?:\s+(asc|desc))?$", RegexOptions.IgnoreCase);
+
+		private ArrayList _groupByFields = new ArrayList();
+		private ArrayList _selectFields = new ArrayList();
+
+		public GridGroupByExpression()
+		{
+		}
+
+		/// <summary>Groups by the column's data field, its header text naming the group.</summary>
+		public GridGroupByExpression(GridColumn column)
+		{
+			string dataField = ((GridBoundColumn)column).DataField;
+			GridGroupByField field = new GridGroupByField(dataField, dataField, GridAggregateFunction.None);
+			field.HeaderText = column.HeaderText;
+			_groupByFields.Add(field);
+			_selectFields.Add(field);
+		}
+
+		public GridGroupByExpression(string expression)
+		{
+			Match parts = Regex.Match(expression.Trim(), @"^(.*?)\s*\bgroup\s+by\s+(.+)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+			if (!parts.Success)
+			{
+				throw new GridGroupByException("Invalid group-by expression: " + expression);
+			}
+			foreach (string item in parts.Groups[1].Value.Split(','))
+			{
+				if (item.Trim() == "")
+				{
+					continue;
+				}
+				Match m = SelectItem.Match(item.Trim());
+				if (!m.Success)
+				{
+					throw new GridGroupByException("Invalid select field: " + item);
+				}
+				GridGroupByField field = new GridGroupByField();
+				if (m.Groups[1].Success)
+				{
+					field.Aggregate = (GridAggregateFunction)Enum.Parse(typeof(GridAggregateFunction), m.Groups[1].Value, true);
+					field.FieldName = m.Groups[2].Value;
+				}
+				else
+				{
+					field.FieldName = m.Groups[3].Value;
+				}
+				field.FieldAlias = m.Groups[4].Value;
+				_selectFields.Add(field);
+			}
+			foreach (string item in parts.Groups[2].Value.Split(','))
+			{
+				Match m = GroupItem.Match(item.Trim());
+				GridGroupByField field = new GridGroupByField(m.Groups[1].Value, null, GridAggregateFunction.None);
+				if (string.Compare(m.Groups[2].Value, "desc", true) == 0)
+				{
+					field.SortOrder = GridSortOrder.Descending;
+				}
+				_groupByFields.Add(field);
+			}
+		}
+
+		public ICollection GroupByFields
+		{
+			get { return _groupByFields; }
+		}
+
+		public ICollection SelectFields
+		{
+			get { return _selectFields; }
+		}
+	}
+
+	[Serializable]
+	public class GridGroupByExpressionCollection : IEnumerable
+	{
+		private ArrayList _list = new ArrayList();
+
+		public int Count
+		{
+			get { return _list.Count; }
+		}
+
+		public GridGroupByExpression this[int index]
+		{
+			get { return (GridGroupByExpression)_list[index]; }
+		}
+
+		public void Add(GridGroupByExpression expression)
+		{
+			_list.Add(expression);
+		}
+
+		public void Add(string expression)
+		{
+			_list.Add(new GridGroupByExpression(expression));
+		}
+
+		public void RemoveAt(int index)
+		{
+			_list.RemoveAt(index);
+		}
+
+		public void Clear()
+		{
+			_list.Clear();
+		}
+
+		/// <summary>Exchanges two grouping levels.</summary>
+		public void Swap(int first, int second)
+		{
+			object expression = _list[first];
+			_list[first] = _list[second];
+			_list[second] = expression;
+		}
+
+		/// <summary>The first levels, up to and including level <paramref name="level"/>.</summary>
+		internal GridGroupByExpressionCollection GetLevels(int level)
+		{
+			GridGroupByExpressionCollection levels = new GridGroupByExpressionCollection();
+			levels._list.AddRange(_list.GetRange(0, level + 1));
+			return levels;
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return _list.GetEnumerator();
+		}
+	}
+
+	public class GridGroupsChangingEventArgs : EventArgs
+	{
+		private GridTableView _tableView;
+		private GridGroupByExpression _expression;
+		private GridGroupsChangingAction _action;
+		private bool _canceled;
+
+		public GridGroupsChangingEventArgs(GridTableView tableView, GridGroupByExpression expression, GridGroupsChangingAction action)
+		{
+			_tableView = tableView;
+			_expression = expression;
+			_action = action;
+		}
+
+		public GridTableView TableView
+		{
+			get { return _tableView; }
+		}
+
+		/// <summary>The expression to add; a handler may put another in its place.</summary>
+		public GridGroupByExpression Expression
+		{
+			get { return _expression; }
+			set { _expression = value; }
+		}
+
+		public GridGroupsChangingAction Action
+		{
+			get { return _action; }
+		}
+
+		public bool Canceled
+		{
+			get { return _canceled; }
+			set { _canceled = value; }
+		}
+	}
+
+	public delegate void GridGroupsChangingEventHandler(object source, GridGroupsChangingEventArgs e);
+}
