@@ -6,6 +6,7 @@ WEB_PORT="${WEB_PORT:-8089}"
 FASTCGI_PORT="${FASTCGI_PORT:-9089}"
 export MONO_IOMAP=all
 CONF="$(mktemp -d)"
+chmod 755 "$CONF"
 cat > "$CONF/nginx.conf" <<EOF
 daemon off;
 pid $CONF/nginx.pid;

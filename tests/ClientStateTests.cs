@@ -144,7 +144,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void NextPageStopsAtTheLastPageAndCustomPagingCountsVirtualItems()
+		public void PagingCasesStayWithinThePagesAndCustomPagingCountsVirtualItems()
 		{
 			RadGrid grid = BoundGrid();
 			grid.MasterTableView.AllowPaging = true;
@@ -158,6 +158,18 @@ namespace Tests
 			Assert.Equal(2, grid.CurrentPageIndex);
 			Assert.Contains("<td>C6</td>", Render(grid));
 
+			// AJAX scrolling pages through the pager to the posted page; a control resize sizes grid and table.
+			grid.MasterTableView.AllowControlResize = true;
+			NameValueCollection form = new NameValueCollection();
+			form["GPostDataValue"] = "AJAXScrolledControl,0,10,20,0;ResizedControl,G_MasterTableView,400px;";
+			handler.ProcessPostData("AJAXScrolledControl", form);
+			handler.ProcessPostData("ResizedControl", form);
+			Assert.Equal(0, grid.CurrentPageIndex);
+			string page = Render(grid);
+			Assert.Contains("<div id=\"G\" style=\"width:400px;\">", page);
+			Assert.Contains("AJAXScrollTop: \"20\"", page);
+			Assert.Contains("<td>C0</td>", page);
+
 			grid.MasterTableView.AllowCustomPaging = true;
 			grid.MasterTableView.VirtualItemCount = 30;
 			grid.Rebind();
@@ -166,6 +178,25 @@ namespace Tests
 			string html = Render(grid);
 			Assert.Equal(3, Regex.Matches(html, "<td>C\\d</td>").Count);
 			Assert.Contains("<td>C0</td>", html);
+		}
+
+		[Fact]
+		public void GroupsChangingCanCancelTheGrouping()
+		{
+			RadGrid grid = BoundGrid();
+			grid.DataBind();
+			bool cancel = true;
+			grid.GroupsChanging += delegate(object sender, GridGroupsChangingEventArgs e) { e.Canceled = cancel; };
+			NameValueCollection form = new NameValueCollection();
+			form["GPostDataValue"] = "GroupByColumn,G_MasterTableView,0;";
+			GridClientStateHandler handler = new GridClientStateHandler(grid);
+
+			handler.ProcessPostData("GroupByColumn", form);
+			Assert.Equal(0, grid.MasterTableView.GroupByExpressions.Count);
+
+			cancel = false;
+			handler.ProcessPostData("GroupByColumn", form);
+			Assert.Contains("<td colspan=\"3\">Country: UK</td>", Render(grid));
 		}
 	}
 }

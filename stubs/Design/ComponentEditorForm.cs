@@ -27,20 +27,24 @@ namespace System.Windows.Forms.Design
 			ClientSize = new Size(612, 484);
 
 			selector = new ListBox();
+			selector.Name = "selector";
 			selector.Bounds = new Rectangle(8, 8, 120, 432);
 			selector.SelectedIndexChanged += new EventHandler(OnSelChangeSelector);
 			pageHost = new Panel();
 			pageHost.Bounds = new Rectangle(140, 8, 464, 432);
 			Button okButton = new Button();
+			okButton.Name = "okButton";
 			okButton.Text = "OK";
 			okButton.Bounds = new Rectangle(364, 452, 76, 24);
 			okButton.DialogResult = DialogResult.OK;
 			okButton.Click += new EventHandler(OnApply);
 			Button cancelButton = new Button();
+			cancelButton.Name = "cancelButton";
 			cancelButton.Text = "Cancel";
 			cancelButton.Bounds = new Rectangle(446, 452, 76, 24);
 			cancelButton.DialogResult = DialogResult.Cancel;
 			applyButton = new Button();
+			applyButton.Name = "applyButton";
 			applyButton.Text = "&Apply";
 			applyButton.Bounds = new Rectangle(528, 452, 76, 24);
 			applyButton.Enabled = false;

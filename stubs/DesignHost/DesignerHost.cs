@@ -168,7 +168,7 @@ namespace DesignHost
 			return (IDesigner)designers[component];
 		}
 
-		public new Type GetType(string typeName)
+		public Type GetType(string typeName)
 		{
 			return Type.GetType(typeName);
 		}

@@ -1,6 +1,8 @@
 // Stand-in for Visual Studio: the example program that hosts the grid's design-time editors.
-// DesignHost.exe propertybuilder | template | pages | skin  -- opens that editor on a grid sited in
-// the stand-in designer host (project folder: the current folder) and prints the grid's settings.
+// DesignHost.exe propertybuilder|template|pages|skin [step...]
+// opens that editor on a grid sited in the stand-in designer host (project folder: the current
+// folder), does the steps on it (see FormScript; with none, waits for the user) and prints the
+// grid's resulting settings. "template" opens the property builder with the designer in template mode.
 using System;
 using DesignHost;
 
@@ -10,23 +12,29 @@ static class Program
 	static int Main(string[] args)
 	{
 		DesignSession session = new DesignSession(Environment.CurrentDirectory);
+		string[] steps = new string[Math.Max(args.Length - 1, 0)];
+		Array.Copy(args, 1, steps, 0, steps.Length);
 		switch (args.Length == 0 ? "" : args[0])
 		{
 			case "propertybuilder":
-				session.OpenComponentEditor(session.Grid);
+				new FormScript(steps);
+				Console.WriteLine("Edited: " + session.OpenComponentEditor(session.Grid));
 				break;
 			case "template":
 				session.EnterTemplateMode();
-				session.OpenComponentEditor(session.Grid);
+				new FormScript(steps);
+				Console.WriteLine("Edited: " + session.OpenComponentEditor(session.Grid));
 				break;
 			case "pages":
-				session.OpenComponentEditor(session.Grid.MasterTableView);
+				new FormScript(steps);
+				Console.WriteLine("Edited: " + session.OpenComponentEditor(session.Grid.MasterTableView));
 				break;
 			case "skin":
+				new FormScript(steps);
 				session.OpenSkinEditor();
 				break;
 			default:
-				Console.Error.WriteLine("usage: DesignHost.exe propertybuilder | template | pages | skin");
+				Console.Error.WriteLine("usage: DesignHost.exe propertybuilder|template|pages|skin [step...]");
 				return 1;
 		}
 		Console.Write(session.DescribeSettings());

@@ -122,6 +122,10 @@ namespace Telerik.RadGridDesign
 			AddField("&Grid lines:", gridLinesCombo, 104, 120);
 			AddField("Border &color:", borderColorEdit, 130, 120);
 			AddField("Border &width:", borderWidthEdit, 156, 60);
+			cellPaddingEdit.Name = "cellPaddingEdit";
+			cellSpacingEdit.Name = "cellSpacingEdit";
+			gridLinesCombo.Name = "gridLinesCombo";
+			borderColorEdit.Name = "borderColorEdit";
 			borderWidthEdit.Name = "borderWidthEdit";
 			Name = "BordersEditorControl";
 			Size = new Size(464, 385);

@@ -210,6 +210,11 @@ namespace Telerik.RadGridDesign
 			underlineCheck = AddCheckBox("&Underline", 184, 228);
 			foreColorEdit.Name = "foreColorEdit";
 			backColorEdit.Name = "backColorEdit";
+			fontNameEdit.Name = "fontNameEdit";
+			fontSizeEdit.Name = "fontSizeEdit";
+			boldCheck.Name = "boldCheck";
+			italicCheck.Name = "italicCheck";
+			underlineCheck.Name = "underlineCheck";
 			Name = "FormatEditorControl";
 			Size = new Size(464, 385);
 			ResumeLayout(false);

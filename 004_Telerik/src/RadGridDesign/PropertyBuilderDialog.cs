@@ -158,7 +158,10 @@ namespace Telerik.RadGridDesign
 
 		private void applyButton_Click(object sender, EventArgs e)
 		{
-			ApplyChanges();
+			if (CanApply())
+			{
+				ApplyChanges();
+			}
 		}
 
 		private void InitializeComponent()

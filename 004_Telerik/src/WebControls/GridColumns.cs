@@ -415,6 +415,14 @@ namespace Telerik.WebControls
 	/// </summary>
 	public class GridExpandColumn : GridColumn
 	{
+		/// <summary>
+		/// It shows no field, so there is nothing to group by.
+		/// </summary>
+		public GridExpandColumn()
+		{
+			Groupable = false;
+		}
+
 		public override string UniqueName
 		{
 			get

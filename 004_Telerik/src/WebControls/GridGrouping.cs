@@ -70,7 +70,6 @@ namespace Telerik.WebControls
 		}
 	}
 
-	[Serializable]
 	public class GridGroupByField
 	{
 		private string _fieldName;
@@ -88,6 +87,20 @@ namespace Telerik.WebControls
 			_fieldName = fieldName;
 			_fieldAlias = fieldAlias;
 			_aggregate = aggregate;
+		}
+
+		internal GridGroupByField(object[] state)
+		{
+			_fieldName = (string)state[0];
+			_fieldAlias = (string)state[1];
+			_headerText = (string)state[2];
+			_aggregate = (GridAggregateFunction)(int)state[3];
+			_sortOrder = (GridSortOrder)(int)state[4];
+		}
+
+		internal object[] SaveState()
+		{
+			return new object[] { _fieldName, _fieldAlias, _headerText, (int)_aggregate, (int)_sortOrder };
 		}
 
 		public string FieldName
@@ -133,7 +146,6 @@ namespace Telerik.WebControls
 	/// One grouping level: the fields it groups by and the fields (with aggregates) its group
 	/// header shows. Written as "Country, Count(CustomerID) Customers Group By Country DESC".
 	/// </summary>
-	[Serializable]
 	public class GridGroupByExpression
 	{
 		private static readonly Regex SelectItem = new Regex(@"^(?:(\w+)\(\s*\[?([^\])]+?)\]?\s*\)|\[?([^\]\s]+)\]?)(?:\s+(?:as\s+)?(\w+))?$", RegexOptions.IgnoreCase);
@@ -204,13 +216,39 @@ namespace Telerik.WebControls
 			get { return _groupByFields; }
 		}
 
+		/// <summary>The group-by and the select fields' states, for view state.</summary>
+		internal object SaveState()
+		{
+			object[] state = new object[] { new object[_groupByFields.Count], new object[_selectFields.Count] };
+			for (int i = 0; i < _groupByFields.Count; i++)
+			{
+				((object[])state[0])[i] = ((GridGroupByField)_groupByFields[i]).SaveState();
+			}
+			for (int i = 0; i < _selectFields.Count; i++)
+			{
+				((object[])state[1])[i] = ((GridGroupByField)_selectFields[i]).SaveState();
+			}
+			return state;
+		}
+
+		internal void LoadState(object[] state)
+		{
+			foreach (object[] field in (object[])state[0])
+			{
+				_groupByFields.Add(new GridGroupByField(field));
+			}
+			foreach (object[] field in (object[])state[1])
+			{
+				_selectFields.Add(new GridGroupByField(field));
+			}
+		}
+
 		public ICollection SelectFields
 		{
 			get { return _selectFields; }
 		}
 	}
 
-	[Serializable]
 	public class GridGroupByExpressionCollection : IEnumerable
 	{
 		private ArrayList _list = new ArrayList();
@@ -240,11 +278,6 @@ namespace Telerik.WebControls
 			_list.RemoveAt(index);
 		}
 
-		public void Clear()
-		{
-			_list.Clear();
-		}
-
 		/// <summary>Exchanges two grouping levels.</summary>
 		public void Swap(int first, int second)
 		{
@@ -264,6 +297,30 @@ namespace Telerik.WebControls
 		public IEnumerator GetEnumerator()
 		{
 			return _list.GetEnumerator();
+		}
+
+		internal object SaveState()
+		{
+			object[] state = new object[_list.Count];
+			for (int i = 0; i < state.Length; i++)
+			{
+				state[i] = this[i].SaveState();
+			}
+			return state;
+		}
+
+		internal void LoadState(object state)
+		{
+			if (state == null)
+			{
+				return;
+			}
+			foreach (object[] expressionState in (object[])state)
+			{
+				GridGroupByExpression expression = new GridGroupByExpression();
+				expression.LoadState(expressionState);
+				_list.Add(expression);
+			}
 		}
 	}
 

@@ -34,6 +34,23 @@ namespace Telerik.WebControls
 			return value == null ? defaultValue : value;
 		}
 
+		/// <summary>Copies the pager settings along with the style.</summary>
+		public override void CopyFrom(Style s)
+		{
+			base.CopyFrom(s);
+			GridPagerStyle pager = s as GridPagerStyle;
+			if (pager != null)
+			{
+				foreach (string key in new string[] { "PagerVisible", "PagerMode", "PagerPosition", "NextPageText", "PrevPageText", "PageButtonCount" })
+				{
+					if (pager.ViewState[key] != null)
+					{
+						ViewState[key] = pager.ViewState[key];
+					}
+				}
+			}
+		}
+
 		[DefaultValue(true), NotifyParentProperty(true)]
 		public bool Visible
 		{
@@ -86,10 +103,6 @@ namespace Telerik.WebControls
 		private GridDataSourceView _view;
 		private GridDataSourceBase _source;
 
-		public bool AllowPaging;
-		public bool AllowCustomPaging;
-		public int PageSize = 10;
-		public int VirtualItemCount;
 		private int _currentPageIndex;
 
 		internal GridPagingManager(GridDataSourceView owner)
@@ -107,16 +120,26 @@ namespace Telerik.WebControls
 			get { return _view != null ? _view.CurrentResetPageIndexAction : _source.CurrentResetPageIndexAction; }
 		}
 
+		public bool AllowPaging { get; set; }
+
+		public bool AllowCustomPaging { get; set; }
+
+		public int PageSize { get; set; }
+
+		public int VirtualItemCount { get; set; }
+
+		/// <summary>Rows the view holds.</summary>
+		private int ViewCount
+		{
+			get { return _view != null ? _view.DataSourceCount : _source.DataSourceCount; }
+		}
+
 		/// <summary>Rows of the whole data source (custom paging: the virtual count).</summary>
 		public int DataSourceCount
 		{
 			get
 			{
-				if (AllowCustomPaging)
-				{
-					return VirtualItemCount;
-				}
-				return _view != null ? _view.DataSourceCount : _source.DataSourceCount;
+				return AllowCustomPaging ? VirtualItemCount : ViewCount;
 			}
 		}
 
@@ -168,23 +191,12 @@ namespace Telerik.WebControls
 		{
 			get
 			{
-				int count = AllowCustomPaging ? (_view != null ? _view.DataSourceCount : _source.DataSourceCount) : DataSourceCount;
 				if (!IsPaged)
 				{
-					return count - 1;
+					return ViewCount - 1;
 				}
-				return Math.Min(FirstIndexInPage + PageSize, count) - 1;
+				return Math.Min(FirstIndexInPage + PageSize, ViewCount) - 1;
 			}
-		}
-
-		public bool IsFirstPage
-		{
-			get { return CurrentPageIndex == 0; }
-		}
-
-		public bool IsLastPage
-		{
-			get { return CurrentPageIndex >= PageCount - 1; }
 		}
 	}
 }

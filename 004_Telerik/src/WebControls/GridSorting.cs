@@ -11,15 +11,10 @@ namespace Telerik.WebControls
 		Descending = 2
 	}
 
-	[Serializable]
 	public class GridSortExpression
 	{
 		private string _fieldName;
 		private GridSortOrder _sortOrder;
-
-		public GridSortExpression()
-		{
-		}
 
 		public GridSortExpression(string fieldName, GridSortOrder sortOrder)
 		{
@@ -30,7 +25,6 @@ namespace Telerik.WebControls
 		public string FieldName
 		{
 			get { return _fieldName; }
-			set { _fieldName = value; }
 		}
 
 		public GridSortOrder SortOrder
@@ -46,7 +40,6 @@ namespace Telerik.WebControls
 		}
 	}
 
-	[Serializable]
 	public class GridSortExpressionCollection : IEnumerable
 	{
 		private ArrayList _list = new ArrayList();
@@ -81,14 +74,32 @@ namespace Telerik.WebControls
 			_list.Add(expression);
 		}
 
-		public void Clear()
-		{
-			_list.Clear();
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return _list.GetEnumerator();
+		}
+
+		/// <summary>The expressions as { field, order } pairs for view state.</summary>
+		internal object SaveState()
+		{
+			object[] state = new object[_list.Count];
+			for (int i = 0; i < state.Length; i++)
+			{
+				state[i] = new object[] { this[i].FieldName, (int)this[i].SortOrder };
+			}
+			return state;
+		}
+
+		internal void LoadState(object state)
+		{
+			if (state == null)
+			{
+				return;
+			}
+			foreach (object[] expression in (object[])state)
+			{
+				_list.Add(new GridSortExpression((string)expression[0], (GridSortOrder)(int)expression[1]));
+			}
 		}
 
 		/// <summary>

@@ -28,13 +28,8 @@ namespace Telerik.WebControls
 			{
 				if (_groupByExpressions == null)
 				{
-					_groupByExpressions = (GridGroupByExpressionCollection)ViewState["GroupByExpressions"];
-					if (_groupByExpressions == null)
-					{
-						_groupByExpressions = new GridGroupByExpressionCollection();
-					}
-					ViewState["GroupByExpressions"] = _groupByExpressions;
-					ViewState.SetItemDirty("GroupByExpressions", true);
+					_groupByExpressions = new GridGroupByExpressionCollection();
+					_groupByExpressions.LoadState(ViewState["GroupByExpressions"]);
 				}
 				return _groupByExpressions;
 			}

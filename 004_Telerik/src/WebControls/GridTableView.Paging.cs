@@ -100,14 +100,24 @@ namespace Telerik.WebControls
 			{
 				if (_sortExpressions == null)
 				{
-					_sortExpressions = (GridSortExpressionCollection)ViewState["SortExpressions"];
-					if (_sortExpressions == null)
-					{
-						_sortExpressions = new GridSortExpressionCollection();
-						ViewState["SortExpressions"] = _sortExpressions;
-					}
+					_sortExpressions = new GridSortExpressionCollection();
+					_sortExpressions.LoadState(ViewState["SortExpressions"]);
 				}
 				return _sortExpressions;
+			}
+		}
+
+		/// <summary>The sort and group-by expressions go into view state as they are now.</summary>
+		protected override void OnPreRender(EventArgs e)
+		{
+			base.OnPreRender(e);
+			if (_sortExpressions != null)
+			{
+				ViewState["SortExpressions"] = _sortExpressions.SaveState();
+			}
+			if (_groupByExpressions != null)
+			{
+				ViewState["GroupByExpressions"] = _groupByExpressions.SaveState();
 			}
 		}
 
@@ -154,8 +164,6 @@ namespace Telerik.WebControls
 			else
 			{
 				SortExpressions.ChangeSortOrder((string)e.CommandArgument, AllowMultiColumnSorting);
-				ViewState["SortExpressions"] = SortExpressions;
-				ViewState.SetItemDirty("SortExpressions", true);
 			}
 			SetRebindReason(IsDetailTable ? GridRebindReason.PostBackEvent | GridRebindReason.DetailTableBinding : GridRebindReason.PostBackEvent);
 			InternalRebind();

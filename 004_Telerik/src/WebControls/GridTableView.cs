@@ -831,6 +831,7 @@ namespace Telerik.WebControls
 			view.SelectedItemStyle.CopyFrom(SelectedItemStyle);
 			view.EditItemStyle.CopyFrom(EditItemStyle);
 			view.GroupHeaderItemStyle.CopyFrom(GroupHeaderItemStyle);
+			view.PagerStyle.CopyFrom(PagerStyle);
 			foreach (GridColumn column in Columns)
 			{
 				view.Columns.Add(column.CreateCopy());
