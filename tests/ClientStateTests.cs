@@ -35,6 +35,10 @@ namespace Tests
 			page = Post(page, "ResizedGridHeight", "300px");
 			Assert.Matches("<div id=\"RadGrid1\"[^>]*height:300px", page.Html);
 
+			// The client counts the rendered rows: header, BERGS, its hidden detail row, CASTE.
+			page = Post(page, "HidedRows", table + ",3");
+			Assert.Matches("<tr style=\"display:none;\">\\s*</tr><tr style=\"display:none;\">\\s*<td><input[^>]*/></td><td>CASTE</td>", page.Html);
+
 			// Column 4 is Country (column 0 is the expand column).
 			page = Post(page, "HidedColumns", table + ",4");
 			Assert.Matches("<th[^>]*display:none;?\"?>Country</th>", page.Html);
@@ -55,6 +59,10 @@ namespace Tests
 
 			page = Post(page, "ExpandedRows", table + ",1");
 			Assert.Contains(">Order date</th>", page.Html);
+
+			// A detail table's cases: its rows are built again before the case looks at its columns.
+			page = Post(page, "HidedColumns", Regex.Match(page.Html, "<table id=\"(RadGrid1_MasterTableView_[^\"]+)\"").Groups[1].Value + ",3");
+			Assert.Matches("<th[^>]*display:none;?\"?>Ship city</th>", page.Html);
 
 			page = Post(page, "EditRow", table + ",3");
 			Assert.Contains("value=\"Update\"", page.Html);

@@ -43,10 +43,25 @@ namespace Telerik.WebControls
 			}
 		}
 
-		/// <summary>Client id of an item's element, which a tooltip manager targets.</summary>
+		/// <summary>
+		/// Client id of an item's element, which a tooltip manager targets; an ID given to more
+		/// than one item gets the item's place among them, so that the ids stay unique.
+		/// </summary>
 		internal string ItemClientID(RadMenuItem item)
 		{
-			return ClientID + "_" + item.ID;
+			int k = 0;
+			foreach (RadMenuItem other in Items)
+			{
+				if (other == item)
+				{
+					break;
+				}
+				if (other.ID == item.ID)
+				{
+					k++;
+				}
+			}
+			return ClientID + "_" + item.ID + ((k > 0) ? "_" + k : "");
 		}
 
 		protected override void RenderContents(HtmlTextWriter writer)

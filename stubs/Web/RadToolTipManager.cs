@@ -63,25 +63,24 @@ namespace Telerik.Web.UI
 				{
 					if (control is RadMenu)
 					{
-						int k = 0;
 						foreach (RadMenuItem item in ((RadMenu)control).Items)
 						{
 							if (item.ID == id)
 							{
-								RenderToolTip(writer, ((RadMenu)control).ItemClientID(item), k++, item.ToolTip, n++);
+								RenderToolTip(writer, ((RadMenu)control).ItemClientID(item), item.ToolTip, n++);
 							}
 						}
 					}
 					else if (control.ID == id && control is WebControl)
 					{
-						RenderToolTip(writer, control.ClientID, 0, ((WebControl)control).ToolTip, n++);
+						RenderToolTip(writer, control.ClientID, ((WebControl)control).ToolTip, n++);
 					}
 				}
 			}
 		}
 
-		/// <summary>The tooltip for the k-th element of that client id (a menu may repeat an item's ID).</summary>
-		private void RenderToolTip(HtmlTextWriter writer, string targetClientID, int k, string toolTip, int n)
+		/// <summary>The tooltip for the element of that client id.</summary>
+		private void RenderToolTip(HtmlTextWriter writer, string targetClientID, string toolTip, int n)
 		{
 			string tip = ClientID + "_" + n;
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, tip);
@@ -89,10 +88,12 @@ namespace Telerik.Web.UI
 			writer.AddAttribute(HtmlTextWriterAttribute.Class, "tooltip");
 			writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
 			writer.AddStyleAttribute(HtmlTextWriterStyle.Position, "absolute");
+			writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundColor, "#ffffe1");
+			writer.AddStyleAttribute("border", "1px solid #767676");
 			writer.RenderBeginTag(HtmlTextWriterTag.Div);
 			writer.WriteEncodedText(toolTip);
 			writer.RenderEndTag();
-			writer.Write("<script type=\"text/javascript\">(function(){var t=document.querySelectorAll('[id=\\'" + targetClientID + "\\']')[" + k + "],d=document.getElementById('" + tip + "');if(t){t.onmouseover=function(){d.style.display='block';};t.onmouseout=function(){d.style.display='none';};}})();</script>");
+			writer.Write("<script type=\"text/javascript\">(function(){var t=document.getElementById('" + targetClientID + "'),d=document.getElementById('" + tip + "');if(t){t.onmouseover=function(){var r=t.getBoundingClientRect();d.style.left=(r.left+window.scrollX)+'px';d.style.top=(r.bottom+window.scrollY)+'px';d.style.display='block';};t.onmouseout=function(){d.style.display='none';};}})();</script>");
 		}
 	}
 }

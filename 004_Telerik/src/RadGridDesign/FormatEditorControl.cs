@@ -47,8 +47,7 @@ namespace Telerik.RadGridDesign
 			styles = new Style[settings.Length];
 			for (int i = 0; i < settings.Length; i++)
 			{
-				// A copy of the same type keeps the settings only that type has (a table's cell padding).
-				styles[i] = (Style)Activator.CreateInstance(settings[i].GetType());
+				styles[i] = new Style();
 				styles[i].CopyFrom(settings[i]);
 			}
 			current = -1;
@@ -56,14 +55,44 @@ namespace Telerik.RadGridDesign
 			stylesList.SelectedIndex = 0;
 		}
 
+		// Only what this page edits, and only where it differs, is written: other settings of the
+		// styles (a border another page set) stay as they are.
 		public override void SaveSettings()
 		{
 			StoreStyle(styles[current]);
 			Style[] settings = GetStyles();
 			for (int i = 0; i < settings.Length; i++)
 			{
-				settings[i].Reset();
-				settings[i].CopyFrom(styles[i]);
+				Style edited = styles[i];
+				Style style = settings[i];
+				if (edited.ForeColor != style.ForeColor)
+				{
+					style.ForeColor = edited.ForeColor;
+				}
+				if (edited.BackColor != style.BackColor)
+				{
+					style.BackColor = edited.BackColor;
+				}
+				if (edited.Font.Name != style.Font.Name)
+				{
+					style.Font.Name = edited.Font.Name;
+				}
+				if (edited.Font.Size != style.Font.Size)
+				{
+					style.Font.Size = edited.Font.Size;
+				}
+				if (edited.Font.Bold != style.Font.Bold)
+				{
+					style.Font.Bold = edited.Font.Bold;
+				}
+				if (edited.Font.Italic != style.Font.Italic)
+				{
+					style.Font.Italic = edited.Font.Italic;
+				}
+				if (edited.Font.Underline != style.Font.Underline)
+				{
+					style.Font.Underline = edited.Font.Underline;
+				}
 			}
 		}
 
@@ -78,47 +107,22 @@ namespace Telerik.RadGridDesign
 			underlineCheck.Checked = style.Font.Underline;
 		}
 
-		// Only what differs from the style is written, so that untouched settings stay unset.
 		private void StoreStyle(Style style)
 		{
-			Color foreColor = ParseColor(foreColorEdit, style.ForeColor);
-			if (foreColor != style.ForeColor)
-			{
-				style.ForeColor = foreColor;
-			}
-			Color backColor = ParseColor(backColorEdit, style.BackColor);
-			if (backColor != style.BackColor)
-			{
-				style.BackColor = backColor;
-			}
-			if (fontNameEdit.Text.Trim() != style.Font.Name)
-			{
-				style.Font.Name = fontNameEdit.Text.Trim();
-			}
+			style.ForeColor = ParseColor(foreColorEdit, style.ForeColor);
+			style.BackColor = ParseColor(backColorEdit, style.BackColor);
+			style.Font.Name = fontNameEdit.Text.Trim();
 			try
 			{
-				FontUnit size = FontUnit.Parse(fontSizeEdit.Text.Trim(), CultureInfo.InvariantCulture);
-				if (size != style.Font.Size)
-				{
-					style.Font.Size = size;
-				}
+				style.Font.Size = FontUnit.Parse(fontSizeEdit.Text.Trim(), CultureInfo.InvariantCulture);
 			}
 			catch (FormatException)
 			{
 				fontSizeEdit.Text = style.Font.Size.ToString(CultureInfo.InvariantCulture);
 			}
-			if (boldCheck.Checked != style.Font.Bold)
-			{
-				style.Font.Bold = boldCheck.Checked;
-			}
-			if (italicCheck.Checked != style.Font.Italic)
-			{
-				style.Font.Italic = italicCheck.Checked;
-			}
-			if (underlineCheck.Checked != style.Font.Underline)
-			{
-				style.Font.Underline = underlineCheck.Checked;
-			}
+			style.Font.Bold = boldCheck.Checked;
+			style.Font.Italic = italicCheck.Checked;
+			style.Font.Underline = underlineCheck.Checked;
 		}
 
 		// A colour name or #RRGGBB; empty text is no colour. Text that is neither leaves the colour as

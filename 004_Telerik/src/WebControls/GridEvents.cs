@@ -71,14 +71,12 @@ namespace Telerik.WebControls
 	public class GridCommandEventArgs : CommandEventArgs
 	{
 		private GridItem _item;
-		private object _commandSource;
 		private bool _canceled;
 
-		public GridCommandEventArgs(GridItem item, object commandSource, CommandEventArgs originalArgs)
+		public GridCommandEventArgs(GridItem item, CommandEventArgs originalArgs)
 			: base(originalArgs)
 		{
 			_item = item;
-			_commandSource = commandSource;
 		}
 
 		public GridItem Item
@@ -86,14 +84,6 @@ namespace Telerik.WebControls
 			get
 			{
 				return _item;
-			}
-		}
-
-		public object CommandSource
-		{
-			get
-			{
-				return _commandSource;
 			}
 		}
 

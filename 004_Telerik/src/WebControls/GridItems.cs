@@ -154,14 +154,14 @@ namespace Telerik.WebControls
 		/// </summary>
 		public void FireCommandEvent(string commandName, object commandArgument)
 		{
-			RaiseBubbleEvent(this, new GridCommandEventArgs(this, this, new CommandEventArgs(commandName, commandArgument)));
+			RaiseBubbleEvent(this, new GridCommandEventArgs(this, new CommandEventArgs(commandName, commandArgument)));
 		}
 
 		protected override bool OnBubbleEvent(object source, EventArgs args)
 		{
 			if (args is CommandEventArgs && !(args is GridCommandEventArgs))
 			{
-				RaiseBubbleEvent(this, new GridCommandEventArgs(this, source, (CommandEventArgs)args));
+				RaiseBubbleEvent(this, new GridCommandEventArgs(this, (CommandEventArgs)args));
 				return true;
 			}
 			return false;
@@ -393,11 +393,21 @@ namespace Telerik.WebControls
 			}
 		}
 
+		/// <summary>
+		/// A collapsed item's row is rendered empty and hidden, so that the rows the client counts
+		/// are the rows of the table.
+		/// </summary>
 		protected override void Render(HtmlTextWriter writer)
 		{
 			if (_parentItem.Expanded)
 			{
 				base.Render(writer);
+			}
+			else
+			{
+				Style["display"] = "none";
+				RenderBeginTag(writer);
+				RenderEndTag(writer);
 			}
 		}
 	}

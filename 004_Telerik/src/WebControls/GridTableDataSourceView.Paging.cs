@@ -14,21 +14,6 @@ namespace Telerik.WebControls
 		private GridGroupByExpressionCollection _groupByExpressions = new GridGroupByExpressionCollection();
 		private DataSet _groups;
 
-		public override bool SupportsPaging
-		{
-			get { return true; }
-		}
-
-		public override bool SupportsSorting
-		{
-			get { return true; }
-		}
-
-		public override bool SupportsGrouping
-		{
-			get { return true; }
-		}
-
 		public override void SetSortExpressions(GridSortExpressionCollection expressions)
 		{
 			_sortExpressions = expressions;

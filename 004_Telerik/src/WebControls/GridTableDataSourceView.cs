@@ -28,22 +28,6 @@ namespace Telerik.WebControls
 			_table = _generator.Table;
 		}
 
-		public override bool IsReady
-		{
-			get
-			{
-				return _table != null;
-			}
-		}
-
-		public DataTable Table
-		{
-			get
-			{
-				return _table;
-			}
-		}
-
 		public override int Count
 		{
 			get

@@ -211,7 +211,7 @@ namespace Telerik.WebControls
 			}
 			GridPagerItem pager = new GridPagerItem(this, CurrentPageIndex, PageCount);
 			GridPagerPosition position = PagerStyle.Position;
-			pager.Visible = PagerStyle.Visible && (position == GridPagerPosition.TopAndBottom || (position == GridPagerPosition.Top) == top);
+			pager.Display = PagerStyle.Visible && (position == GridPagerPosition.TopAndBottom || (position == GridPagerPosition.Top) == top);
 			pager.MergeStyle(PagerStyle);
 			AddItem(table, pager);
 		}

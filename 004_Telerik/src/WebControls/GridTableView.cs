@@ -479,14 +479,6 @@ namespace Telerik.WebControls
 			}
 		}
 
-		internal GridDataSourceView DataSourceView
-		{
-			get
-			{
-				return _dataSourceView;
-			}
-		}
-
 		#endregion
 
 		#region Binding
@@ -647,7 +639,6 @@ namespace Telerik.WebControls
 					{
 						_renderColumns[i].BindCell(item.Cells[i], (DataRowView)record);
 					}
-					OwnerGrid.OnItemDataBound(new GridItemEventArgs(item));
 				}
 				items.Add(item);
 				if (edited)
@@ -857,7 +848,7 @@ namespace Telerik.WebControls
 				switch (item.ItemType)
 				{
 					case GridItemType.Header:
-						item.Visible = ShowHeader;
+						item.Display = ShowHeader;
 						item.MergeStyle(HeaderStyle);
 						break;
 					case GridItemType.Footer:

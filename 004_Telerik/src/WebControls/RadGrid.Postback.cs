@@ -138,11 +138,32 @@ namespace Telerik.WebControls
 
 		protected virtual void RaisePostBackEvent(string eventArgument)
 		{
-			// The master table (its view state with it) and its rows of the last request are built
-			// again before the cases look at them.
+			// The table views (their view state with them) and their rows of the last request are
+			// built again before the cases look at them.
 			EnsureChildControls();
-			MasterTableView.ExtractTable();
+			ExtractTables(MasterTableView);
 			new GridClientStateHandler(this).ProcessPostData(eventArgument, Page.Request.Form);
+		}
+
+		/// <summary>
+		/// Builds the rows of the view and of the bound detail tables under its items.
+		/// </summary>
+		private static void ExtractTables(GridTableView view)
+		{
+			view.ExtractTable();
+			foreach (GridDataItem item in view.Items)
+			{
+				if (item.ChildItem != null)
+				{
+					foreach (GridTableView detailView in item.ChildItem.NestedTableViews)
+					{
+						if (detailView.HasStructure)
+						{
+							ExtractTables(detailView);
+						}
+					}
+				}
+			}
 		}
 
 		/// <summary>

@@ -8,7 +8,7 @@ namespace Telerik.WebControls
 {
 	/// <summary>
 	/// The grid: a master table view (with detail tables under its expanded items) bound through
-	/// NeedDataSource / DetailTableDataBind, raising ItemCreated, ItemDataBound and ItemCommand for
+	/// NeedDataSource / DetailTableDataBind, raising ItemCreated and ItemCommand for
 	/// its items and carrying out the built-in commands (ExpandCollapse, Edit, Update, Cancel,
 	/// InitInsert, PerformInsert).
 	/// </summary>
@@ -21,7 +21,6 @@ namespace Telerik.WebControls
 		private static readonly object EventNeedDataSource = new object();
 		private static readonly object EventDetailTableDataBind = new object();
 		private static readonly object EventItemCreated = new object();
-		private static readonly object EventItemDataBound = new object();
 		private static readonly object EventItemCommand = new object();
 
 		[PersistenceMode(PersistenceMode.InnerProperty)]
@@ -109,18 +108,6 @@ namespace Telerik.WebControls
 			}
 		}
 
-		public event GridItemEventHandler ItemDataBound
-		{
-			add
-			{
-				Events.AddHandler(EventItemDataBound, value);
-			}
-			remove
-			{
-				Events.RemoveHandler(EventItemDataBound, value);
-			}
-		}
-
 		public event GridCommandEventHandler ItemCommand
 		{
 			add
@@ -154,15 +141,6 @@ namespace Telerik.WebControls
 		protected internal virtual void OnItemCreated(GridItemEventArgs e)
 		{
 			GridItemEventHandler handler = (GridItemEventHandler)Events[EventItemCreated];
-			if (handler != null)
-			{
-				handler(this, e);
-			}
-		}
-
-		protected internal virtual void OnItemDataBound(GridItemEventArgs e)
-		{
-			GridItemEventHandler handler = (GridItemEventHandler)Events[EventItemDataBound];
 			if (handler != null)
 			{
 				handler(this, e);
