@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Data;
 using Telerik.WebControls;
 using Xunit;
@@ -25,7 +26,15 @@ namespace Tests
 		private static DataTable Group(int first, int last, bool allowPaging)
 		{
 			GridGroupByExpressionCollection expressions = new GridGroupByExpressionCollection();
-			expressions.Add("Country, Sum(Freight) Total, Count(City) Cities, Min(Freight) Lo, Max(Freight) Hi Group By Country");
+			GridGroupByExpression expression = new GridGroupByExpression();
+			((ArrayList)expression.GroupByFields).Add(new GridGroupByField("Country", null, GridAggregateFunction.None));
+			ArrayList select = (ArrayList)expression.SelectFields;
+			select.Add(new GridGroupByField("Country", null, GridAggregateFunction.None));
+			select.Add(new GridGroupByField("Freight", "Total", GridAggregateFunction.Sum));
+			select.Add(new GridGroupByField("City", "Cities", GridAggregateFunction.Count));
+			select.Add(new GridGroupByField("Freight", "Lo", GridAggregateFunction.Min));
+			select.Add(new GridGroupByField("Freight", "Hi", GridAggregateFunction.Max));
+			expressions.Add(expression);
 			GridGroupByProcessor processor = new GridGroupByProcessor(expressions, new GridSortExpressionCollection());
 			processor.Process(Orders(), "", first, last, allowPaging);
 			return processor.GroupedTable;

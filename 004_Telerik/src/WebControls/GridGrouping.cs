@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Text.RegularExpressions;
 
 namespace Telerik.WebControls
 {
@@ -144,13 +143,10 @@ namespace Telerik.WebControls
 
 	/// <summary>
 	/// One grouping level: the fields it groups by and the fields (with aggregates) its group
-	/// header shows. Written as "Country, Count(CustomerID) Customers Group By Country DESC".
+	/// header shows.
 	/// </summary>
 	public class GridGroupByExpression
 	{
-		private static readonly Regex SelectItem = new Regex(@"^(?:(\w+)\(\s*\[?([^\])]+?)\]?\s*\)|\[?([^\]\s]+)\]?)(?:\s+(?:as\s+)?(\w+))?$", RegexOptions.IgnoreCase);
-		private static readonly Regex GroupItem = new Regex(@"^\[?([^\]\s]+)\]?(?:\s+(asc|desc))?$", RegexOptions.IgnoreCase);
-
 		private ArrayList _groupByFields = new ArrayList();
 		private ArrayList _selectFields = new ArrayList();
 
@@ -166,49 +162,6 @@ namespace Telerik.WebControls
 			field.HeaderText = column.HeaderText;
 			_groupByFields.Add(field);
 			_selectFields.Add(field);
-		}
-
-		public GridGroupByExpression(string expression)
-		{
-			Match parts = Regex.Match(expression.Trim(), @"^(.*?)\s*\bgroup\s+by\s+(.+)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-			if (!parts.Success)
-			{
-				throw new GridGroupByException("Invalid group-by expression: " + expression);
-			}
-			foreach (string item in parts.Groups[1].Value.Split(','))
-			{
-				if (item.Trim() == "")
-				{
-					continue;
-				}
-				Match m = SelectItem.Match(item.Trim());
-				if (!m.Success)
-				{
-					throw new GridGroupByException("Invalid select field: " + item);
-				}
-				GridGroupByField field = new GridGroupByField();
-				if (m.Groups[1].Success)
-				{
-					field.Aggregate = (GridAggregateFunction)Enum.Parse(typeof(GridAggregateFunction), m.Groups[1].Value, true);
-					field.FieldName = m.Groups[2].Value;
-				}
-				else
-				{
-					field.FieldName = m.Groups[3].Value;
-				}
-				field.FieldAlias = m.Groups[4].Value;
-				_selectFields.Add(field);
-			}
-			foreach (string item in parts.Groups[2].Value.Split(','))
-			{
-				Match m = GroupItem.Match(item.Trim());
-				GridGroupByField field = new GridGroupByField(m.Groups[1].Value, null, GridAggregateFunction.None);
-				if (string.Compare(m.Groups[2].Value, "desc", true) == 0)
-				{
-					field.SortOrder = GridSortOrder.Descending;
-				}
-				_groupByFields.Add(field);
-			}
 		}
 
 		public ICollection GroupByFields
@@ -266,11 +219,6 @@ namespace Telerik.WebControls
 		public void Add(GridGroupByExpression expression)
 		{
 			_list.Add(expression);
-		}
-
-		public void Add(string expression)
-		{
-			_list.Add(new GridGroupByExpression(expression));
 		}
 
 		public void RemoveAt(int index)
