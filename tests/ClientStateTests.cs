@@ -32,8 +32,10 @@ namespace Tests
 			WebPage page = WebPage.Open(Page002);
 			string table = MasterTableId(page);
 
+			page = Post(page, "ResizedGrid", "500px");
 			page = Post(page, "ResizedGridHeight", "300px");
 			Assert.Matches("<div id=\"RadGrid1\"[^>]*height:300px", page.Html);
+			Assert.Matches("<div id=\"RadGrid1\"[^>]*width:500px", page.Html);
 
 			// The client counts the rendered rows: header, BERGS, its hidden detail row, CASTE.
 			page = Post(page, "HidedRows", table + ",3");

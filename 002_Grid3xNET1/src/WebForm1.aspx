@@ -7,7 +7,7 @@
 </head>
 <body>
 	<form id="Form1" method="post" runat="server">
-		<radG:RadGrid ID="RadGrid1" runat="server" Width="100%">
+		<radG:RadGrid ID="RadGrid1" runat="server">
 			<MasterTableView DataMember="Customers" AutoGenerateColumns="False" DataKeyNames="CustomerID">
 				<Columns>
 					<radG:GridBoundColumn DataField="CustomerID" HeaderText="CustomerID" />
