@@ -53,6 +53,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void PropertyBuilderCancelAfterApplyKeepsTheAppliedAndTellsOfThem()
+		{
+			DesignSession session = NewSession();
+			new FormScript(new string[] { "pageSizeEdit=40", "applyButton", "showFooterCheck=true", "cancelButton" });
+			Assert.True(session.OpenComponentEditor(session.Grid));
+			Assert.Equal(40, session.Grid.MasterTableView.PageSize);
+			Assert.False(session.Grid.MasterTableView.ShowFooter);
+		}
+
+		[Fact]
 		public void PropertyBuilderInTemplateModeShowsTheRefusal()
 		{
 			DesignSession session = NewSession();

@@ -51,7 +51,8 @@ namespace Tests
 			}
 			catch (WebException e)
 			{
-				return e.Response != null;
+				// nginx answers 502 until the FastCGI server listens
+				return e.Response != null && (int)((HttpWebResponse)e.Response).StatusCode < 500;
 			}
 		}
 

@@ -12,7 +12,6 @@ namespace System.Windows.Forms.Design
 		private IComponent component;
 		private bool commitOnDeactivate;
 		private bool loadRequired;
-		private int loading;
 		private Icon icon;
 
 		public bool CommitOnDeactivate
@@ -72,9 +71,7 @@ namespace System.Windows.Forms.Design
 		{
 			if (loadRequired)
 			{
-				loading++;
 				LoadComponent();
-				loading--;
 				loadRequired = false;
 			}
 			Visible = true;
@@ -90,17 +87,9 @@ namespace System.Windows.Forms.Design
 			SaveComponent();
 		}
 
-		protected bool IsLoading()
-		{
-			return loading != 0;
-		}
-
 		protected virtual void SetDirty()
 		{
-			if (!IsLoading())
-			{
-				pageSite.SetDirty();
-			}
+			pageSite.SetDirty();
 		}
 
 		protected abstract void LoadComponent();

@@ -14,21 +14,13 @@ namespace System.Windows.Forms.Design
 
 		public virtual bool EditComponent(ITypeDescriptorContext context, object component, IWin32Window owner)
 		{
-			Type[] pageTypes = GetComponentEditorPages();
-			if (pageTypes == null || pageTypes.Length == 0)
-			{
-				return false;
-			}
-			using (ComponentEditorForm form = new ComponentEditorForm(component, pageTypes))
+			using (ComponentEditorForm form = new ComponentEditorForm(component, GetComponentEditorPages()))
 			{
 				return form.ShowForm(owner, GetInitialComponentEditorPageIndex()) == DialogResult.OK;
 			}
 		}
 
-		protected virtual Type[] GetComponentEditorPages()
-		{
-			return null;
-		}
+		protected abstract Type[] GetComponentEditorPages();
 
 		protected virtual int GetInitialComponentEditorPageIndex()
 		{

@@ -16,7 +16,7 @@ namespace DesignHost
 {
 	internal class DesignSession
 	{
-		public readonly DesignerHost Host;
+		private readonly DesignerHost Host;
 		public readonly RadGrid Grid;
 		public readonly GridTableView DetailTable;
 
@@ -45,7 +45,7 @@ namespace DesignHost
 			selection.SetSelectedComponents(new object[] { Grid });
 		}
 
-		public GridDesigner Designer
+		private GridDesigner Designer
 		{
 			get
 			{

@@ -13,15 +13,13 @@ static class Program
 	{
 		DesignSession session = new DesignSession(Environment.CurrentDirectory);
 		string[] steps = new string[Math.Max(args.Length - 1, 0)];
-		Array.Copy(args, 1, steps, 0, steps.Length);
+		Array.Copy(args, args.Length - steps.Length, steps, 0, steps.Length);
 		switch (args.Length == 0 ? "" : args[0])
 		{
-			case "propertybuilder":
-				new FormScript(steps);
-				Console.WriteLine("Edited: " + session.OpenComponentEditor(session.Grid));
-				break;
 			case "template":
 				session.EnterTemplateMode();
+				goto case "propertybuilder";
+			case "propertybuilder":
 				new FormScript(steps);
 				Console.WriteLine("Edited: " + session.OpenComponentEditor(session.Grid));
 				break;

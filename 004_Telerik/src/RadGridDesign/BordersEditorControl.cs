@@ -12,7 +12,7 @@ namespace Telerik.RadGridDesign
 	/// The Borders page: cell padding and spacing, grid lines, border colour and width of the table.
 	/// </summary>
 	[ToolboxItem(false)]
-	internal class BordersEditorControl : GridSettingsPageBase, IGridSettingsPage
+	internal class BordersEditorControl : GridSettingsPageBase
 	{
 		private NumericTextBox cellPaddingEdit;
 		private NumericTextBox cellSpacingEdit;
@@ -25,7 +25,7 @@ namespace Telerik.RadGridDesign
 			InitializeComponent();
 		}
 
-		public override void LoadSettings()
+		public override void LoadControl()
 		{
 			DesignOptions data = GridEditor.Settings;
 			// -1, the default, leaves the cell padding or spacing unset; the box is then empty.
@@ -37,7 +37,7 @@ namespace Telerik.RadGridDesign
 			borderWidthEdit.Text = data.BorderWidth.ToString(CultureInfo.InvariantCulture);
 		}
 
-		public override void SaveSettings()
+		public override void SaveControl()
 		{
 			DesignOptions data = GridEditor.Settings;
 			data.CellPadding = ParseCellMargin(cellPaddingEdit, data.CellPadding);
@@ -71,15 +71,6 @@ namespace Telerik.RadGridDesign
 				edit.Text = current.ToString(CultureInfo.InvariantCulture);
 				return current;
 			}
-		}
-
-		private void option_Changed(object sender, EventArgs e)
-		{
-			if (GridEditor.IsPopulating())
-			{
-				return;
-			}
-			GridEditor.SetDirty();
 		}
 
 		private Control AddField(string caption, Control field, int y, int width)

@@ -13,7 +13,7 @@ namespace Telerik.RadGridDesign
 	/// and written back on save.
 	/// </summary>
 	[ToolboxItem(false)]
-	internal class FormatEditorControl : GridSettingsPageBase, IGridSettingsPage
+	internal class FormatEditorControl : GridSettingsPageBase
 	{
 		private Style[] styles;
 		private int current = -1;
@@ -41,7 +41,7 @@ namespace Telerik.RadGridDesign
 			return new Style[] { data.ControlStyle, data.HeaderStyle, data.FooterStyle, data.ItemStyle, data.AlternatingItemStyle, data.SelectedItemStyle, data.EditItemStyle, data.GroupHeaderItemStyle };
 		}
 
-		public override void LoadSettings()
+		public override void LoadControl()
 		{
 			Style[] settings = GetStyles();
 			styles = new Style[settings.Length];
@@ -57,7 +57,7 @@ namespace Telerik.RadGridDesign
 
 		// Only what this page edits, and only where it differs, is written: other settings of the
 		// styles (a border another page set) stay as they are.
-		public override void SaveSettings()
+		public override void SaveControl()
 		{
 			StoreStyle(styles[current]);
 			Style[] settings = GetStyles();
@@ -153,15 +153,6 @@ namespace Telerik.RadGridDesign
 				ShowStyle(styles[current]);
 				GridEditor.EndUpdate();
 			}
-		}
-
-		private void option_Changed(object sender, EventArgs e)
-		{
-			if (GridEditor.IsPopulating())
-			{
-				return;
-			}
-			GridEditor.SetDirty();
 		}
 
 		private TextBox AddTextBox(string caption, int x, int y, int width)

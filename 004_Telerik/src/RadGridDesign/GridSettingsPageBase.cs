@@ -1,14 +1,15 @@
+using System;
 using System.Windows.Forms;
 
 namespace Telerik.RadGridDesign
 {
-	/// <summary>
-	/// A page of the grid's settings: fills its controls from GridEditor's settings and writes them back.
-	/// </summary>
 	internal interface IGridSettingsPage
 	{
 	}
 
+	/// <summary>
+	/// A page of the grid's settings: fills its controls from GridEditor's settings and writes them back.
+	/// </summary>
 	internal abstract class GridSettingsPageBase : UserControl
 	{
 		private GridEditor gridEditor;
@@ -25,8 +26,17 @@ namespace Telerik.RadGridDesign
 			}
 		}
 
-		public abstract void LoadSettings();
+		public abstract void LoadControl();
 
-		public abstract void SaveSettings();
+		public abstract void SaveControl();
+
+		// A field changed: the settings are dirty, unless the fields are being filled from them.
+		protected void option_Changed(object sender, EventArgs e)
+		{
+			if (!GridEditor.IsPopulating())
+			{
+				GridEditor.SetDirty();
+			}
+		}
 	}
 }

@@ -57,7 +57,7 @@ namespace Telerik.RadGridDesign
             base.Dispose(disposing);
         }
 
-        public override void SaveSettings()
+        public override void SaveControl()
         {
             GridSettings editable = GridEditor.GridEditable;
             editable.ShowHeader = this.showHeaderCheck.Checked;
@@ -93,7 +93,7 @@ namespace Telerik.RadGridDesign
             }
         }
 
-        public override void LoadSettings()
+        public override void LoadControl()
         {
             GridSettings editable = GridEditor.GridEditable;
             GridDesigner designer = GridEditor.RadGridDesigner;
@@ -517,7 +517,7 @@ namespace Telerik.RadGridDesign
             {
                 this.SettingsPropertyGrid.Visible = false;
                 this.SettingsPropertyGrid.SelectedObject = null;
-                this.LoadSettings();
+                this.LoadControl();
             }
             else
             {

@@ -27,7 +27,7 @@ namespace Telerik.RadGridDesign
 			base.Dispose( disposing );
 		}
 
-		public override void LoadSettings()
+		public override void LoadControl()
 		{
 			DesignOptions data = GridEditor.Settings;
 
@@ -50,7 +50,7 @@ namespace Telerik.RadGridDesign
 			UpdateState();
 		}
 
-		public override void SaveSettings()
+		public override void SaveControl()
 		{
 			DesignOptions data = GridEditor.Settings;
 			GridPagerStyle pager = data.PagerStyle;

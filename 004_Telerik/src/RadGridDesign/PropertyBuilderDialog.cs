@@ -10,7 +10,7 @@ namespace Telerik.RadGridDesign
 	/// The grid's property builder: the grid's table views (master and detail tables) to choose from
 	/// and, for the chosen one, the Format, Paging, Data and Borders pages. Apply and OK write the
 	/// pages to the table view, Cancel leaves it; choosing another table view first writes the
-	/// changes made to the one left.
+	/// changes made to the one left. It tells whether anything was written.
 	/// </summary>
 	internal class PropertyBuilderDialog : Form, IGridDesignSurface
 	{
@@ -18,6 +18,8 @@ namespace Telerik.RadGridDesign
 		private GridDesigner designer;
 		private DesignOptions options;
 		private GridEditor editor;
+		private bool applied;
+		private PropertyGrid settingsPropertyGrid;
 		private ArrayList tableViews = new ArrayList();
 		private GridSettingsPageBase[] pages = new GridSettingsPageBase[4];
 		private string[] pageTitles = new string[4];
@@ -36,7 +38,11 @@ namespace Telerik.RadGridDesign
 			InitializeComponent();
 			AddPage(BordersPropertyPage.IDX_FORMAT, "Format", new FormatEditorControl());
 			AddPage(BordersPropertyPage.IDX_PAGING, "Paging", new PagingEditorControl());
-			AddPage(BordersPropertyPage.IDX_DATA, "Data", new GridTableSettingsPageControl());
+			GridTableSettingsPageControl dataPage = new GridTableSettingsPageControl();
+			settingsPropertyGrid = dataPage.SettingsPropertyGrid;
+			settingsPropertyGrid.VisibleChanged += new EventHandler(settingsPropertyGrid_VisibleChanged);
+			settingsPropertyGrid.PropertyValueChanged += new PropertyValueChangedEventHandler(settingsPropertyGrid_PropertyValueChanged);
+			AddPage(BordersPropertyPage.IDX_DATA, "Data", dataPage);
 			AddPage(BordersPropertyPage.IDX_BORDERS, "Borders", new BordersEditorControl());
 			pageList.Items.AddRange(pageTitles);
 		}
@@ -58,7 +64,8 @@ namespace Telerik.RadGridDesign
 			AddTableView(grid.MasterTableView, "MasterTableView");
 			tableViewCombo.SelectedIndex = 0;
 			pageList.SelectedIndex = BordersPropertyPage.IDX_FORMAT;
-			return ShowDialog() == DialogResult.OK;
+			ShowDialog();
+			return applied;
 		}
 
 		private void AddTableView(GridTableView tableView, string title)
@@ -111,7 +118,7 @@ namespace Telerik.RadGridDesign
 			editor.BeginUpdate();
 			foreach (GridSettingsPageBase page in pages)
 			{
-				page.LoadSettings();
+				page.LoadControl();
 			}
 			editor.EndUpdate();
 			editor.IsDirty = false;
@@ -121,9 +128,10 @@ namespace Telerik.RadGridDesign
 		{
 			foreach (GridSettingsPageBase page in pages)
 			{
-				page.SaveSettings();
+				page.SaveControl();
 			}
 			editor.IsDirty = false;
+			applied = true;
 		}
 
 		public bool CanApply()
@@ -141,6 +149,10 @@ namespace Telerik.RadGridDesign
 			}
 			options = new GridTableViewAdapter(TableView);
 			((IGridDesignSurface)this).Refresh();
+			if (settingsPropertyGrid.SelectedObject != null)
+			{
+				settingsPropertyGrid.SelectedObject = TableView;
+			}
 		}
 
 		private void pageList_SelectedIndexChanged(object sender, EventArgs e)
@@ -149,6 +161,24 @@ namespace Telerik.RadGridDesign
 			{
 				pages[i].Visible = (i == pageList.SelectedIndex);
 			}
+		}
+
+		// The Data page's property grid (shown on the chosen table view) writes to the table view
+		// itself: the pages' changes are written before it shows, and the pages are filled again after
+		// each change made in it.
+		private void settingsPropertyGrid_VisibleChanged(object sender, EventArgs e)
+		{
+			if (settingsPropertyGrid.Visible && CanApply())
+			{
+				ApplyChanges();
+				settingsPropertyGrid.Refresh();
+			}
+		}
+
+		private void settingsPropertyGrid_PropertyValueChanged(object sender, PropertyValueChangedEventArgs e)
+		{
+			applied = true;
+			((IGridDesignSurface)this).Refresh();
 		}
 
 		private void editor_IsDirtyChanged(object sender, EventArgs e)

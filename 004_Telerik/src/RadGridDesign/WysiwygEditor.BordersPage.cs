@@ -38,12 +38,12 @@ namespace Telerik.RadGridDesign
         protected override void LoadComponent()
         {
             InitializeComponent();
-            this.BrdOpt.LoadSettings();
+            this.BrdOpt.LoadControl();
         }
 
         protected override void SaveComponent()
         {
-            this.BrdOpt.SaveSettings();
+            this.BrdOpt.SaveControl();
         }
 
         public override void SetComponent(IComponent component)

@@ -28,12 +28,12 @@ namespace Telerik.RadGridDesign
 
 		protected override void LoadComponent ()
 		{
-			this.FormatControl.LoadSettings();
+			this.FormatControl.LoadControl();
 		}
 
 		protected override void SaveComponent()
 		{
-			this.FormatControl.SaveSettings();
+			this.FormatControl.SaveControl();
 		}
 
 		protected override string HelpKeyword

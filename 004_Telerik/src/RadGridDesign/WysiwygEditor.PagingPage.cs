@@ -33,11 +33,11 @@ namespace Telerik.RadGridDesign
 			//
 			this.InitializeComponent();
 
-			this.PagingControl.LoadSettings();
+			this.PagingControl.LoadControl();
         }
         protected override void SaveComponent()
         {
-            this.PagingControl.SaveSettings();
+            this.PagingControl.SaveControl();
         }
 
 		public override void SetComponent(IComponent component)
