@@ -71,10 +71,6 @@ namespace Telerik.Web.UI
 							}
 						}
 					}
-					else if (control.ID == id && control is WebControl)
-					{
-						RenderToolTip(writer, control.ClientID, ((WebControl)control).ToolTip, n++);
-					}
 				}
 			}
 		}

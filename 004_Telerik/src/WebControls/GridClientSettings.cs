@@ -48,7 +48,7 @@ namespace Telerik.WebControls
 
 		private static string Js(string value)
 		{
-			return HttpUtility.HtmlEncode(value).Replace("\\", "\\\\");
+			return HttpUtility.JavaScriptStringEncode(value);
 		}
 	}
 

@@ -274,21 +274,12 @@ namespace Telerik.WebControls
 
 	public class GridGroupsChangingEventArgs : EventArgs
 	{
-		private GridTableView _tableView;
 		private GridGroupByExpression _expression;
-		private GridGroupsChangingAction _action;
 		private bool _canceled;
 
 		public GridGroupsChangingEventArgs(GridTableView tableView, GridGroupByExpression expression, GridGroupsChangingAction action)
 		{
-			_tableView = tableView;
 			_expression = expression;
-			_action = action;
-		}
-
-		public GridTableView TableView
-		{
-			get { return _tableView; }
 		}
 
 		/// <summary>The expression to add; a handler may put another in its place.</summary>
@@ -296,11 +287,6 @@ namespace Telerik.WebControls
 		{
 			get { return _expression; }
 			set { _expression = value; }
-		}
-
-		public GridGroupsChangingAction Action
-		{
-			get { return _action; }
 		}
 
 		public bool Canceled

@@ -150,12 +150,6 @@ namespace Telerik.WebControls
 					case "Prev":
 						CurrentPageIndex = Math.Max(CurrentPageIndex - 1, 0);
 						break;
-					case "First":
-						CurrentPageIndex = 0;
-						break;
-					case "Last":
-						CurrentPageIndex = PageCount - 1;
-						break;
 					default:
 						CurrentPageIndex = int.Parse(argument) - 1;
 						break;
