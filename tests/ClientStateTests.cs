@@ -37,6 +37,11 @@ namespace Tests
 			Assert.Matches("<div id=\"RadGrid1\"[^>]*height:300px", page.Html);
 			Assert.Matches("<div id=\"RadGrid1\"[^>]*width:500px", page.Html);
 
+			page = Post(page, "ResizedColumns", table + ",2,200px");
+			page = Post(page, "ResizedRows", table + ",1,40px");
+			Assert.Contains("<th style=\"width:200px;\">Company</th>", page.Html);
+			Assert.Contains("<tr style=\"height:40px;\">", page.Html);
+
 			// The client counts the rendered rows: header, BERGS, its hidden detail row, CASTE.
 			page = Post(page, "HidedRows", table + ",3");
 			Assert.Matches("<tr style=\"display:none;\">\\s*</tr><tr style=\"display:none;\">\\s*<td><input[^>]*/></td><td>CASTE</td>", page.Html);
@@ -48,6 +53,8 @@ namespace Tests
 			page = Post(page, "GroupByColumn", table + ",4");
 			Assert.Matches("<span id=\"RadGrid1_GroupPanel_0\"[^>]*>Country</span>", page.Html);
 			Assert.Contains(">Country: France</td>", page.Html);
+			page = Post(page, "CollapsedGroupRows", table + ",1");
+			Assert.Matches("Country: France</td>\\s*</tr><tr style=\"display:none;\">\\s*<td><input[^>]*/></td><td>LUMIE</td>", page.Html);
 
 			page = Post(page, "UnGroupByExpression", "RadGrid1_GroupPanel_0");
 			Assert.DoesNotContain("RadGrid1_GroupPanel", page.Html);
@@ -55,6 +62,9 @@ namespace Tests
 			// Table row 1 is the first data item (row 0 is the header).
 			page = Post(page, "SelectedRows", table + ",1");
 			Assert.Contains("SelectedIndexes: \"0\"", page.Html);
+
+			page = Post(page, "ActiveRow", table + ",2");
+			Assert.Contains("ActiveRowData: \"" + table + ",2;\"", page.Html);
 
 			page = Post(page, "ScrolledControl", table + ",120,30");
 			Assert.Contains("ScrollTop: \"120\", ScrollLeft: \"30\"", page.Html);
@@ -68,6 +78,9 @@ namespace Tests
 
 			page = Post(page, "EditRow", table + ",3");
 			Assert.Contains("value=\"Update\"", page.Html);
+
+			page = Post(page, "ReorderedColumns", table + ",CustomerID,ContactName");
+			Assert.Matches("<th>Contact</th>\\s*<th[^>]*>Company</th>\\s*<th>CustomerID</th>", page.Html);
 		}
 
 		[Fact]
