@@ -77,13 +77,7 @@ namespace Telerik.WebControls
 			{
 				if (_selectedIndexes == null)
 				{
-					_selectedIndexes = (ArrayList)ViewState["SelectedIndexes"];
-					if (_selectedIndexes == null)
-					{
-						_selectedIndexes = new ArrayList();
-					}
-					ViewState["SelectedIndexes"] = _selectedIndexes;
-					ViewState.SetItemDirty("SelectedIndexes", true);
+					_selectedIndexes = IndexesInViewState("SelectedIndexes");
 				}
 				return _selectedIndexes;
 			}

@@ -60,14 +60,25 @@ namespace Telerik.WebControls
 			{
 				if (_editIndexes == null)
 				{
-					_editIndexes = (ArrayList)ViewState["EditIndexes"];
-					if (_editIndexes == null)
-					{
-						_editIndexes = new ArrayList();
-					}
+					_editIndexes = IndexesInViewState("EditIndexes");
 				}
 				return _editIndexes;
 			}
+		}
+
+		/// <summary>
+		/// A list of item indexes kept in view state under the key, saved with its changes.
+		/// </summary>
+		internal ArrayList IndexesInViewState(string key)
+		{
+			ArrayList indexes = (ArrayList)ViewState[key];
+			if (indexes == null)
+			{
+				indexes = new ArrayList();
+			}
+			ViewState[key] = indexes;
+			ViewState.SetItemDirty(key, true);
+			return indexes;
 		}
 
 		#region Events
@@ -206,11 +217,6 @@ namespace Telerik.WebControls
 			if (!MasterTableView.HasStructure)
 			{
 				DataBind();
-			}
-			if (_editIndexes != null)
-			{
-				ViewState["EditIndexes"] = _editIndexes;
-				ViewState.SetItemDirty("EditIndexes", true);
 			}
 			base.OnPreRender(e);
 		}
