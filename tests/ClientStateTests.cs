@@ -195,12 +195,14 @@ namespace Tests
 
 			grid.MasterTableView.AllowCustomPaging = true;
 			grid.MasterTableView.VirtualItemCount = 30;
+			grid.CurrentPageIndex = 2;
 			grid.Rebind();
-			// The data source holds the current page (still index 2) from its first row on.
+			// On page 2 the data source holds that page from its first row on: C0-C2 show, not C6-C8.
 			Assert.Equal(10, grid.PageCount);
 			string html = Render(grid);
 			Assert.Equal(3, Regex.Matches(html, "<td>C\\d</td>").Count);
 			Assert.Contains("<td>C0</td>", html);
+			Assert.DoesNotContain("<td>C6</td>", html);
 		}
 
 		[Fact]

@@ -31,13 +31,13 @@ namespace Telerik.WebControls
 		/// <summary>
 		/// The application-relative folder holding one folder per skin.
 		/// </summary>
-		[DefaultValue("~/RadControls/Grid/Skins/")]
+		[DefaultValue("~/Grid/Skins/")]
 		public string SkinsPath
 		{
 			get
 			{
 				object o = ViewState["SkinsPath"];
-				return (o == null) ? "~/RadControls/Grid/Skins/" : (string)o;
+				return (o == null) ? "~/Grid/Skins/" : (string)o;
 			}
 			set
 			{
