@@ -17,12 +17,6 @@ namespace Telerik.WebControls
 		private GridPagerStyle _pagerStyle;
 		private GridSortExpressionCollection _sortExpressions;
 
-		private object Setting(string key, object defaultValue)
-		{
-			object o = ViewState[key];
-			return (o == null) ? defaultValue : o;
-		}
-
 		public bool AllowPaging
 		{
 			get { return (bool)Setting("AllowPaging", false); }

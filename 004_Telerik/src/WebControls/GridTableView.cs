@@ -84,6 +84,12 @@ namespace Telerik.WebControls
 
 		#region Settings
 
+		private object Setting(string key, object defaultValue)
+		{
+			object o = ViewState[key];
+			return (o == null) ? defaultValue : o;
+		}
+
 		public RadGrid OwnerGrid
 		{
 			get
@@ -137,42 +143,21 @@ namespace Telerik.WebControls
 
 		public string DataMember
 		{
-			get
-			{
-				object o = ViewState["DataMember"];
-				return (o == null) ? "" : (string)o;
-			}
-			set
-			{
-				ViewState["DataMember"] = value;
-			}
+			get { return (string)Setting("DataMember", ""); }
+			set { ViewState["DataMember"] = value; }
 		}
 
 		[TypeConverter(typeof(StringArrayConverter))]
 		public string[] DataKeyNames
 		{
-			get
-			{
-				object o = ViewState["DataKeyNames"];
-				return (o == null) ? new string[0] : (string[])o;
-			}
-			set
-			{
-				ViewState["DataKeyNames"] = value;
-			}
+			get { return (string[])Setting("DataKeyNames", new string[0]); }
+			set { ViewState["DataKeyNames"] = value; }
 		}
 
 		public bool AutoGenerateColumns
 		{
-			get
-			{
-				object o = ViewState["AutoGenerateColumns"];
-				return (o == null) ? true : (bool)o;
-			}
-			set
-			{
-				ViewState["AutoGenerateColumns"] = value;
-			}
+			get { return (bool)Setting("AutoGenerateColumns", true); }
+			set { ViewState["AutoGenerateColumns"] = value; }
 		}
 
 		/// <summary>
@@ -180,106 +165,50 @@ namespace Telerik.WebControls
 		/// </summary>
 		public bool RetrieveNullAsDBNull
 		{
-			get
-			{
-				object o = ViewState["RetrieveNullAsDBNull"];
-				return (o == null) ? false : (bool)o;
-			}
-			set
-			{
-				ViewState["RetrieveNullAsDBNull"] = value;
-			}
+			get { return (bool)Setting("RetrieveNullAsDBNull", false); }
+			set { ViewState["RetrieveNullAsDBNull"] = value; }
 		}
 
 		public bool ShowHeader
 		{
-			get
-			{
-				object o = ViewState["ShowHeader"];
-				return (o == null) ? true : (bool)o;
-			}
-			set
-			{
-				ViewState["ShowHeader"] = value;
-			}
+			get { return (bool)Setting("ShowHeader", true); }
+			set { ViewState["ShowHeader"] = value; }
 		}
 
 		public bool ShowFooter
 		{
-			get
-			{
-				object o = ViewState["ShowFooter"];
-				return (o == null) ? false : (bool)o;
-			}
-			set
-			{
-				ViewState["ShowFooter"] = value;
-			}
+			get { return (bool)Setting("ShowFooter", false); }
+			set { ViewState["ShowFooter"] = value; }
 		}
 
 		public bool AllowFilteringByColumn
 		{
-			get
-			{
-				object o = ViewState["AllowFilteringByColumn"];
-				return (o == null) ? false : (bool)o;
-			}
-			set
-			{
-				ViewState["AllowFilteringByColumn"] = value;
-			}
+			get { return (bool)Setting("AllowFilteringByColumn", false); }
+			set { ViewState["AllowFilteringByColumn"] = value; }
 		}
 
 		public int CellPadding
 		{
-			get
-			{
-				object o = ViewState["CellPadding"];
-				return (o == null) ? -1 : (int)o;
-			}
-			set
-			{
-				ViewState["CellPadding"] = value;
-			}
+			get { return (int)Setting("CellPadding", -1); }
+			set { ViewState["CellPadding"] = value; }
 		}
 
 		public int CellSpacing
 		{
-			get
-			{
-				object o = ViewState["CellSpacing"];
-				return (o == null) ? 0 : (int)o;
-			}
-			set
-			{
-				ViewState["CellSpacing"] = value;
-			}
+			get { return (int)Setting("CellSpacing", 0); }
+			set { ViewState["CellSpacing"] = value; }
 		}
 
 		public GridLines GridLines
 		{
-			get
-			{
-				object o = ViewState["GridLines"];
-				return (o == null) ? GridLines.Both : (GridLines)o;
-			}
-			set
-			{
-				ViewState["GridLines"] = value;
-			}
+			get { return (GridLines)Setting("GridLines", GridLines.Both); }
+			set { ViewState["GridLines"] = value; }
 		}
 
 		public GridCommandItemDisplay CommandItemDisplay
 		{
-			get
-			{
-				object o = ViewState["CommandItemDisplay"];
-				return (o == null) ? GridCommandItemDisplay.None : (GridCommandItemDisplay)o;
-			}
-			set
-			{
-				ViewState["CommandItemDisplay"] = value;
-			}
+			get { return (GridCommandItemDisplay)Setting("CommandItemDisplay", GridCommandItemDisplay.None); }
+			set { ViewState["CommandItemDisplay"] = value; }
 		}
 
 		/// <summary>
@@ -288,15 +217,8 @@ namespace Telerik.WebControls
 		/// </summary>
 		public bool IsItemInserted
 		{
-			get
-			{
-				object o = ViewState["IsItemInserted"];
-				return (o == null) ? false : (bool)o;
-			}
-			set
-			{
-				ViewState["IsItemInserted"] = value;
-			}
+			get { return (bool)Setting("IsItemInserted", false); }
+			set { ViewState["IsItemInserted"] = value; }
 		}
 
 		[PersistenceMode(PersistenceMode.InnerProperty)]
