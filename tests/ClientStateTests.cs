@@ -73,8 +73,13 @@ namespace Tests
 			Assert.Contains(">Order date</th>", page.Html);
 
 			// A detail table's cases: its rows are built again before the case looks at its columns.
-			page = Post(page, "HidedColumns", Regex.Match(page.Html, "<table id=\"(RadGrid1_MasterTableView_[^\"]+)\"").Groups[1].Value + ",3");
+			string detail = Regex.Match(page.Html, "<table id=\"(RadGrid1_MasterTableView_[^\"]+)\"").Groups[1].Value;
+			page = Post(page, "HidedColumns", detail + ",3");
 			Assert.Matches("<th[^>]*display:none;?\"?>Ship city</th>", page.Html);
+
+			// One selection post for both tables keeps the rows of each.
+			page = Post(page, "SelectedRows", table + ",1;SelectedRows," + detail + ",1");
+			Assert.Matches("SelectedIndexes: \"(0,0:0_0|0:0_0,0)\"", page.Html);
 
 			page = Post(page, "EditRow", table + ",3");
 			Assert.Contains("value=\"Update\"", page.Html);

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -125,6 +126,8 @@ namespace Tests
 			Assert.Contains(typeof(DateTime), new System.Collections.ArrayList(converter.GetStandardValues()).ToArray());
 			Assert.Equal(typeof(int), converter.ConvertFromInvariantString("System.Int32"));
 			Assert.Equal("System.Guid", converter.ConvertToInvariantString(typeof(Guid)));
+			// A name of no supported type is written to code as string, as ConvertFrom reads it.
+			Assert.Equal(typeof(string), ((InstanceDescriptor)converter.ConvertTo("NoSuchType", typeof(InstanceDescriptor))).Invoke());
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace Tests
 {
 	public class GroupingTests
 	{
-		// UK has three rows (one Freight DBNull), USA two, Germany two, in this order.
+		// UK has three rows (one Freight DBNull, skipped by Min and Max), USA two, Germany two, in this order.
 		internal static DataTable Orders()
 		{
 			DataTable table = new DataTable();
@@ -34,6 +34,7 @@ namespace Tests
 			select.Add(new GridGroupByField("City", "Cities", GridAggregateFunction.Count));
 			select.Add(new GridGroupByField("Freight", "Lo", GridAggregateFunction.Min));
 			select.Add(new GridGroupByField("Freight", "Hi", GridAggregateFunction.Max));
+			select.Add(new GridGroupByField("City", "FirstCity", GridAggregateFunction.First));
 			expressions.Add(expression);
 			GridGroupByProcessor processor = new GridGroupByProcessor(expressions, new GridSortExpressionCollection());
 			processor.Process(Orders(), "", first, last, allowPaging);
@@ -51,8 +52,9 @@ namespace Tests
 			Assert.Equal("UK", uk["Country"]);
 			Assert.Equal(4m, uk["Total"]);
 			Assert.Equal(3, Convert.ToInt32(uk["Cities"]));
-			Assert.Equal(DBNull.Value, uk["Lo"]);
+			Assert.Equal(1m, uk["Lo"]);
 			Assert.Equal(3m, uk["Hi"]);
+			Assert.Equal("C0", uk["FirstCity"]);
 			GridSplitGroup ukSplit = (GridSplitGroup)uk["SplitGroup"];
 			Assert.Equal(GridGroupSplitMode.Continued, ukSplit.Mode);
 			Assert.Equal(1, ukSplit.ActualItemCount);

@@ -70,7 +70,7 @@ internal class DteInstanceLocator
 
         // We should always be able to access the current process from the same process. (no special rights)
         int currentProcessID = System.Diagnostics.Process.GetCurrentProcess().Id;
-        DTE dte = _getDTE(pmkPrefix, currentProcessID.ToString());
+        DTE dte = _getDTE(pmkPrefix, ":" + currentProcessID.ToString());
 
         if (dte == null)
             return;
@@ -82,7 +82,7 @@ internal class DteInstanceLocator
             Project p = dteProjects.GetValue(i) as Project;
             foreach (Property prop in p.Properties)
             {
-                _ht.Add(prop.Name, prop.Value.ToString());
+                _ht.Add(prop.Name, Convert.ToString(prop.Value));
             }
             break;
         }

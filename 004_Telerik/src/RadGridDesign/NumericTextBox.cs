@@ -15,8 +15,9 @@ namespace Telerik.RadGridDesign
 
 		protected override void WndProc(ref Message m)
 		{
-			// Only typed characters (WM_CHAR) are filtered here: digits and backspace always pass,
-			// '.' and '-' only when allowed, and anything else is dropped.
+			// Only typed characters (WM_CHAR) are filtered here: digits and control characters
+			// (backspace, Ctrl+C, Ctrl+V, ...) always pass, '.' and '-' only when allowed, and
+			// anything else is dropped.
 			if (m.Msg == 0x0102) 
 			{
 				char key = (char) (int) m.WParam;
@@ -28,7 +29,7 @@ namespace Telerik.RadGridDesign
 					else if (key == '-' && allowNegative)
 					{
 					}
-					else if (key != 8)
+					else if (!char.IsControl(key))
 					{
 						return;
 					}

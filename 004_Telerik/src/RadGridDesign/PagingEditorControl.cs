@@ -115,7 +115,7 @@ namespace Telerik.RadGridDesign
 			bool allowPaging = pagingChecked && pageSize != 0;
 			bool visible = visibleCheck.Checked;
 			// Indexes 0 and 2 follow the modeCombo item order. Both show Next and Previous
-			// captions, while index 1 uses the button count.
+			// captions, while indexes 1 and 2 use the button count.
 			bool nextPrevMode = modeCombo.SelectedIndex == 0 || 
 				modeCombo.SelectedIndex == 2;
 
@@ -126,7 +126,7 @@ namespace Telerik.RadGridDesign
 			modeCombo.Enabled = allowPaging && visible;
 			nextPageTextEdit.Enabled = allowPaging && visible && nextPrevMode;
 			prevPageTextEdit.Enabled = allowPaging && visible && nextPrevMode;
-			pageButtonCountEdit.Enabled = allowPaging && visible && !nextPrevMode;
+			pageButtonCountEdit.Enabled = allowPaging && visible && modeCombo.SelectedIndex != 0;
 		}
 
 		private void allowPagingCheck_CheckedChanged(object sender, System.EventArgs e)

@@ -730,12 +730,12 @@ namespace Telerik.WebControls
 			callbackValue = callbackValue.Remove(callbackValue.Length - 1, 1);
 
 			string[] selectedRows = callbackValue.Split(';');
+			_owner.SelectedIndexes.Clear();
 			for (int i = 0; i < selectedRows.Length; i++)
 			{
 				string[] selectInfo = selectedRows[i].Split(',');
 				string clientId = selectInfo[0];
 				GridTableView tableView = _owner.MasterTableView;
-				tableView.OwnerGrid.SelectedIndexes.Clear();
 				for (int j = 1; j < selectInfo.Length; j++)
 				{
 					if (selectInfo[j] != "")

@@ -220,6 +220,13 @@ namespace Telerik.WebControls
 						groupRow["SplitGroup"]=splitGroup;
 					}
 				}
+
+				//the walk goes backwards, so the group's first row is the last one it reached
+				foreach (GridGroupByField field in this._fields)
+				{
+					if(field.Aggregate == GridAggregateFunction.First && counter > 1)
+						groupRow[field.FieldAlias]=prevRow[field.FieldName];
+				}
 			}
 
 			if(firstIndex==lastIndex)
@@ -438,7 +445,7 @@ namespace Telerik.WebControls
 			{
 				return val1;
 			}
-			return decimal.Parse(val1.ToString()) + decimal.Parse(val2.ToString());
+			return Convert.ToDecimal(val1) + Convert.ToDecimal(val2);
 		}
 		private object Max(object val1,object val2)
 		{
@@ -456,9 +463,13 @@ namespace Telerik.WebControls
 		}
 		private object Min(object val1,object val2)
 		{
-			if(val1 is System.DBNull || val2 is System.DBNull)
+			if(val1 is System.DBNull)
 			{
-				return System.DBNull.Value ;
+				return val2;
+			}
+			if(val2 is System.DBNull)
+			{
+				return val1;
 			}
 			if(  ((IComparable)val1).CompareTo(val2) < 0 )
 				return val1;

@@ -79,7 +79,7 @@ namespace Telerik.WebControls
             
             if (value != null && destinationType == typeof(InstanceDescriptor))
             {
-                object output = value;
+                object output = value is string ? typeof(string) : value;
 
                 if (value is string)
                 {

@@ -167,7 +167,7 @@ bool allowPaging=allowPagingCheck.Checked;
 bool pagingActive=allowPaging&&pageSize!=0;
 bool visible=visibleCheck.Checked;
 
-// Indexes 0 and 2 show next/previous buttons. Index 1 shows page numbers, so only it uses the
+// Indexes 0 and 2 show next/previous buttons. Indexes 1 and 2 show page numbers, so they use the
 // button count.
 bool nextPrevMode=modeCombo.SelectedIndex==0||modeCombo.SelectedIndex==2;
 
@@ -178,7 +178,7 @@ posCombo.Enabled=pagingActive&&visible;
 modeCombo.Enabled=pagingActive&&visible;
 nextPageTextEdit.Enabled=pagingActive&&visible&&nextPrevMode;
 prevPageTextEdit.Enabled=pagingActive&&visible&&nextPrevMode;
-pageButtonCountEdit.Enabled=pagingActive&&visible&&!nextPrevMode;
+pageButtonCountEdit.Enabled=pagingActive&&visible&&modeCombo.SelectedIndex!=0;
 }
 
 private void InitializeComponent(){

@@ -65,20 +65,22 @@ namespace Telerik.RadGridDesign
 				// example Outlook\Outlook.gif.
 				pb.Load(System.IO.Path.Combine(skinDir, name + ".gif"));
 
-				// The folder name serves as both image key and item text, so the ListView matches
-				// items to pictures by name.
+				// The folder name serves as item key, item text and image key, so the ListView matches
+				// items to pictures and to the current skin by name.
 				iList.Images.Add(name, pb.Image);
-				dVals.Items.Add (new ListViewItem(name, name));
+				dVals.Items.Add (name, name, name);
 				j++;
 			}
 
-			editorService.DropDownControl(dVals);										
-			// DropDownControl blocks until the drop-down closes, so this selection runs only after
-			// the user has finished.
+			// DropDownControl blocks until the drop-down closes, so the current skin is selected
+			// before it opens.
 			if (dVals.Items[((RadGrid)component).Skin] != null)
 			{
 				dVals.Items[((RadGrid)component).Skin].Selected = true;
 			}									
+			editorService.DropDownControl(dVals);										
+			dVals.Dispose();
+			iList.Dispose();
 						
 			return base.EditValue (context, provider, value);
 		}	

@@ -14,9 +14,9 @@ const int WM_CHAR=0x102;
 if(m.Msg==WM_CHAR){
 char ch=(char)(int)m.WParam;
 
-// Only typed characters are filtered; returning early drops the keystroke. Backspace (0x8) passes
-// so digits can still be deleted.
-if(!(ch>='0'&&ch<='9')&&!(ch=='.'&&allowDecimal)&&!(ch=='-'&&allowNegative)&&ch!=0x8){
+// Only typed characters are filtered; returning early drops the keystroke. Control characters
+// (backspace, and Ctrl+C, Ctrl+V, Ctrl+X, Ctrl+A, Ctrl+Z) pass so editing keys still work.
+if(!(ch>='0'&&ch<='9')&&!(ch=='.'&&allowDecimal)&&!(ch=='-'&&allowNegative)&&!char.IsControl(ch)){
 return;
 }
 }

@@ -28,8 +28,8 @@ namespace Telerik.RadGridUtils
 			XmlSchemaCollection xmlSchemas = new XmlSchemaCollection();
 			xmlSchemas.Add("", xsdDoc);
 
-			// Convert xmlDoc as stream for XmlValidatingReader
-			XmlTextReader xmlReader = new XmlTextReader(new MemoryStream(UTF8Encoding.ASCII.GetBytes(xmlDoc.OuterXml)));
+			// Read xmlDoc as text for XmlValidatingReader
+			XmlTextReader xmlReader = new XmlTextReader(new StringReader(xmlDoc.OuterXml));
 			xmlReader.XmlResolver = null;
 
 			// Create validating xmlReader

@@ -199,7 +199,7 @@ namespace Telerik.WebControls
                 {
                     case "NextPage":
                         {
-                            if (this.grid.CurrentPageIndex < this.grid.PageCount)
+                            if (this.grid.CurrentPageIndex < this.grid.PageCount - 1)
                             {
                                 this.grid.CurrentPageIndex++;
                                 this.grid.Rebind();
@@ -305,13 +305,13 @@ namespace Telerik.WebControls
         {
             value = value.Remove(value.Length - 1, 1);
             string[] items = value.Split(new char[] { ';' });
+            this.grid.SelectedIndexes.Clear();
             for (int i = 0; i < items.Length; i++)
             {
                 string item = items[i];
                 string[] propertyParams = item.Split(new char[] { ',' });
                 string tableViewClientId = propertyParams[0];
                 GridTableView gridTableView = this.grid.MasterTableView;
-                gridTableView.OwnerGrid.SelectedIndexes.Clear();
                 for (int j = 1; j < propertyParams.Length; j++)
                 {
                     if (propertyParams[j] != "")

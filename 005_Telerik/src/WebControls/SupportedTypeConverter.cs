@@ -35,7 +35,7 @@ namespace Telerik.WebControls
 			if (sourceType == typeof(string))
 				return true;
 				
-			return base.CanConvertTo(context, sourceType);
+			return base.CanConvertFrom(context, sourceType);
 		}
 
 		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType) 
@@ -79,7 +79,7 @@ namespace Telerik.WebControls
 
 			if (value != null && destinationType == typeof(InstanceDescriptor))
 			{
-                object tempValue = value;
+                object tempValue = value is string ? typeof(string) : value;
                 if (value is string)
                 {
                     for (int i = 0; i < s_baseTypes.Length; ++i)

@@ -244,6 +244,15 @@ namespace Telerik.WebControls
 				i--;
 			}
 
+			// the walk goes backwards, so the group's first item is the last one it reached
+			foreach(GridGroupByField field in this.selectFields)
+			{
+				if(field.Aggregate == GridAggregateFunction.First && groupCounter > 1)
+				{
+					newRow[field.FieldAlias] = refSourceDataRow[field.FieldName];
+				}
+			}
+
 			if(firstItem == lastItem)
 			{
 				splitGroupValue = newRow["SplitGroup"];
@@ -408,9 +417,13 @@ namespace Telerik.WebControls
 
 		private object Min(object oldValue, object newValue)
 		{
-			if(oldValue is System.DBNull || newValue is System.DBNull)
+			if(oldValue is System.DBNull)
 			{
-				return System.DBNull.Value;
+				return newValue;
+			}
+			if(newValue is System.DBNull)
+			{
+				return oldValue;
 			}
 			if(((System.IComparable)oldValue).CompareTo( newValue ) != -1)
 			{
@@ -446,7 +459,7 @@ namespace Telerik.WebControls
 			{
 				return oldValue;
 			}
-			return decimal.Parse(oldValue.ToString()) + decimal.Parse(newValue.ToString());
+			return System.Convert.ToDecimal(oldValue) + System.Convert.ToDecimal(newValue);
 		}
 
 		public void BuildGroups(DataTable sourceTable, string filterExpression, int startIndex, int endIndex, bool isPaged)
