@@ -79,7 +79,7 @@ namespace Tests
 
 			// One selection post for both tables keeps the rows of each.
 			page = Post(page, "SelectedRows", table + ",1;SelectedRows," + detail + ",1");
-			Assert.Matches("SelectedIndexes: \"(0,0:0_0|0:0_0,0)\"", page.Html);
+			Assert.Contains("SelectedIndexes: \"0,0:0_0\"", page.Html);
 
 			page = Post(page, "EditRow", table + ",3");
 			Assert.Contains("value=\"Update\"", page.Html);
