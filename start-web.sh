@@ -40,7 +40,7 @@ FASTCGI=$!
 nginx -e "$CONF/error.log" -p "$CONF" -c "$CONF/nginx.conf" &
 NGINX=$!
 BASE="http://127.0.0.1:$WEB_PORT"
-echo "$BASE/001_AJAXEnabledWebApplication1/src/_Default.aspx"
-echo "$BASE/002_Grid3xNET1/src/WebForm1.aspx"
-echo "$BASE/003_GridUserControlEditFormCS/src/GridUserControlEditFormCS/WebForm1.aspx"
+echo "$BASE/AJAXEnabledWebApplication1/_Default.aspx"
+echo "$BASE/Grid3xNET1/WebForm1.aspx"
+echo "$BASE/GridUserControlEditFormCS/WebForm1.aspx"
 wait

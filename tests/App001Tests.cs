@@ -7,7 +7,7 @@ namespace Tests
 	[Collection("web")]
 	public class App001Tests
 	{
-		private const string Path = "/001_AJAXEnabledWebApplication1/src/_Default.aspx";
+		private const string Path = "/AJAXEnabledWebApplication1/_Default.aspx";
 
 		[Fact]
 		public void PageOpensWithMenuButtonAndLabel()

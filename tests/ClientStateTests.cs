@@ -12,7 +12,7 @@ namespace Tests
 	[Collection("web")]
 	public class ClientStateTests
 	{
-		private const string Page002 = "/002_Grid3xNET1/src/WebForm1.aspx";
+		private const string Page002 = "/Grid3xNET1/WebForm1.aspx";
 
 		private static string MasterTableId(WebPage page)
 		{

@@ -31,7 +31,7 @@ namespace Tests
 	[Collection("web")]
 	public class Grid002Tests
 	{
-		private const string Url = "/002_Grid3xNET1/src/WebForm1.aspx";
+		private const string Url = "/Grid3xNET1/WebForm1.aspx";
 
 		private static WebPage Expand(WebPage page, string cellText)
 		{

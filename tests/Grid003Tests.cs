@@ -6,7 +6,7 @@ namespace Tests
 	[Collection("web")]
 	public class Grid003Tests
 	{
-		private const string Url = "/003_GridUserControlEditFormCS/src/GridUserControlEditFormCS/WebForm1.aspx";
+		private const string Url = "/GridUserControlEditFormCS/WebForm1.aspx";
 
 		private static string FormButton(WebPage page, string id)
 		{

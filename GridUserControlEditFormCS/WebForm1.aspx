@@ -9,7 +9,7 @@
 	<form id="Form1" method="post" runat="server">
 		<radG:RadGrid ID="RadGrid1" runat="server" Width="100%">
 			<MasterTableView AutoGenerateColumns="False" DataKeyNames="EmployeeID" CommandItemDisplay="Top">
-				<EditFormSettings EditFormType="WebUserControl" UserControlName="~/003_GridUserControlEditFormCS/src/GridUserControlEditFormCS1/EmployeeDetailsCS.ascx" />
+				<EditFormSettings EditFormType="WebUserControl" UserControlName="~/GridUserControlEditFormCS1/EmployeeDetailsCS.ascx" />
 				<Columns>
 					<radG:GridButtonColumn CommandName="Edit" Text="Edit" />
 					<radG:GridBoundColumn DataField="EmployeeID" HeaderText="ID" ReadOnly="True" />
