@@ -134,15 +134,15 @@ namespace Telerik.WebControls
 			foreach (string currentClientID in eventSources)
 			{
 				string[] sourceInfo = currentClientID.Split(',');
-				string clientId = sourceInfo[0].ToString();
+				string clientId = sourceInfo[0];
 				string exportArgument = sourceInfo[1];
 
 				GridTableView tableView = _owner.MasterTableView;
-				ExpandSpecifiedColumn(tableView, clientId, exportArgument);
+				ExportTableViewToWord(tableView, clientId, exportArgument);
 			}
 		}
 
-		private void ExpandSpecifiedColumn(GridTableView tableView, string clientId, string exportArgument)
+		private void ExportTableViewToWord(GridTableView tableView, string clientId, string exportArgument)
 		{
 			if (tableView.ClientID == clientId)
 			{
@@ -159,7 +159,7 @@ namespace Telerik.WebControls
 							foreach (GridTableView nestedView in (item as GridDataItem).ChildItem.NestedTableViews)
 							{
 
-								ExpandSpecifiedColumn(nestedView, clientId, exportArgument);
+								ExportTableViewToWord(nestedView, clientId, exportArgument);
 							}
 						}
 					}
@@ -175,16 +175,16 @@ namespace Telerik.WebControls
             foreach (string currentClientID in eventSources)
             {
                 string[] sourceInfo = currentClientID.Split(',');
-                string clientId = sourceInfo[0].ToString();
+                string clientId = sourceInfo[0];
                 string exportArgument = sourceInfo[1];
 
                 GridTableView tableView = _owner.MasterTableView;
-                ExpandSpecifiedExcelColumn(tableView, clientId, exportArgument);
+                ExportTableViewToExcel(tableView, clientId, exportArgument);
             }
         }
 
 
-        private void ExpandSpecifiedExcelColumn(GridTableView tableView, string clientId, string exportArgument)
+        private void ExportTableViewToExcel(GridTableView tableView, string clientId, string exportArgument)
         {
             if (tableView.ClientID == clientId)
             {
@@ -201,7 +201,7 @@ namespace Telerik.WebControls
                             foreach (GridTableView nestedView in (item as GridDataItem).ChildItem.NestedTableViews)
                             {
 
-                                ExpandSpecifiedExcelColumn(nestedView, clientId, exportArgument);
+                                ExportTableViewToExcel(nestedView, clientId, exportArgument);
                             }
                         }
                     }
@@ -229,8 +229,8 @@ namespace Telerik.WebControls
 			for (int i = 0; i < columns.Length; i++)
 			{
 				string[] info = columns[i].Split(',');
-				string sourceColumnID = info[0].ToString();
-				string destColumnID = info[1].ToString();
+				string sourceColumnID = info[0];
+				string destColumnID = info[1];
 
 				_owner.GroupPanel.Swap(sourceColumnID, destColumnID);
 			}
@@ -255,14 +255,14 @@ namespace Telerik.WebControls
 			eventArgument = eventArgument.Remove(eventArgument.Length - 1, 1);
 
 			string[] sourceInfo = eventArgument.Split(',');
-			string ScrollLeft = sourceInfo[0];
-			string ScrollTop = sourceInfo[1];
-			string AJAXScrollTop = sourceInfo[2];
+			string scrollLeft = sourceInfo[0];
+			string scrollTop = sourceInfo[1];
+			string ajaxScrollTop = sourceInfo[2];
 			int currentPageIndex = int.Parse(sourceInfo[3]);
 
-			_owner.ClientSettings.Scrolling.ScrollTop = ScrollTop;
-			_owner.ClientSettings.Scrolling.ScrollLeft = ScrollLeft;
-			_owner.ClientSettings.Scrolling.AJAXScrollTop = AJAXScrollTop;
+			_owner.ClientSettings.Scrolling.ScrollTop = scrollTop;
+			_owner.ClientSettings.Scrolling.ScrollLeft = scrollLeft;
+			_owner.ClientSettings.Scrolling.AJAXScrollTop = ajaxScrollTop;
 
 			_owner.MasterTableView.GetItems(GridItemType.Pager)[0].FireCommandEvent("Page", (currentPageIndex + 1).ToString());
 		}
@@ -324,11 +324,11 @@ namespace Telerik.WebControls
 					}
 					_owner.MasterTableView.Width = controlWidth;
 				}
-				ResizeHeaderWidth(_owner.MasterTableView, clientId, controlWidth);
+				ResizeTableViewWidth(_owner.MasterTableView, clientId, controlWidth);
 			}
 		}
 
-		private void ResizeHeaderWidth(GridTableView tableView, string clientId, Unit width)
+		private void ResizeTableViewWidth(GridTableView tableView, string clientId, Unit width)
 		{
 			if (tableView.ClientID == clientId)
 			{
@@ -348,7 +348,7 @@ namespace Telerik.WebControls
 						{
 							foreach (GridTableView nestedView in (item as GridDataItem).ChildItem.NestedTableViews)
 							{
-								ResizeHeaderWidth(nestedView, clientId, width);
+								ResizeTableViewWidth(nestedView, clientId, width);
 							}
 						}
 					}
@@ -412,37 +412,37 @@ namespace Telerik.WebControls
 			}
 		}
 
-		protected void HideColumns(string columnIndex)
+		protected void HideColumns(string callbackValue)
 		{
-			columnIndex = columnIndex.Remove(columnIndex.Length - 1, 1);
+			callbackValue = callbackValue.Remove(callbackValue.Length - 1, 1);
 
-			string[] hidedColumns = columnIndex.Split(';');
-			for (int i = 0; i < hidedColumns.Length; i++)
+			string[] hiddenColumns = callbackValue.Split(';');
+			for (int i = 0; i < hiddenColumns.Length; i++)
 			{
-				string[] info = hidedColumns[i].Split(',');
-				string clientId = info[0].ToString();
+				string[] info = hiddenColumns[i].Split(',');
+				string clientId = info[0];
 				int index = int.Parse(info[1]);
 
 				GridTableView tableView = _owner.MasterTableView;
-				HideSpecifiedColumn(tableView, clientId, index, false);
+				DisplayColumnInSpecifiedHierarchy(tableView, clientId, index, false);
 			}
 		}
 
-		protected void ShowColumns(string columnIndex)
+		protected void ShowColumns(string callbackValue)
 		{
-			columnIndex = columnIndex.Remove(columnIndex.Length - 1, 1);
+			callbackValue = callbackValue.Remove(callbackValue.Length - 1, 1);
 
-			string[] hidedColumns = columnIndex.Split(';');
-			for (int i = 0; i < hidedColumns.Length; i++)
+			string[] shownColumns = callbackValue.Split(';');
+			for (int i = 0; i < shownColumns.Length; i++)
 			{
-				string[] info = hidedColumns[i].Split(',');
-				string clientId = info[0].ToString();
+				string[] info = shownColumns[i].Split(',');
+				string clientId = info[0];
 				int index = int.Parse(info[1]);
 				GridTableView tableView = _owner.MasterTableView;
-				HideSpecifiedColumn(tableView, clientId, index, true);
+				DisplayColumnInSpecifiedHierarchy(tableView, clientId, index, true);
 			}
 		}
-        private void HideSpecifiedColumn(GridTableView tableView, string clientId, int columnIndex, bool display)
+        private void DisplayColumnInSpecifiedHierarchy(GridTableView tableView, string clientId, int columnIndex, bool display)
 		{
 			if (tableView.ClientID == clientId)
 			{
@@ -462,7 +462,7 @@ namespace Telerik.WebControls
 							foreach (GridTableView nestedView in (item as GridDataItem).ChildItem.NestedTableViews)
 							{
 
-								HideSpecifiedColumn(nestedView, clientId, columnIndex, display);
+								DisplayColumnInSpecifiedHierarchy(nestedView, clientId, columnIndex, display);
 							}
 						}
 					}
@@ -477,7 +477,7 @@ namespace Telerik.WebControls
 			foreach (string resizedColumn in resizedColumns)
 			{
 				string[] resizeInfo = resizedColumn.Split(',');
-				string clientId = resizeInfo[0].ToString();
+				string clientId = resizeInfo[0];
 				int index = int.Parse(resizeInfo[1]);
 				Unit newWidth = Unit.Parse(resizeInfo[2]);
 
@@ -537,10 +537,10 @@ namespace Telerik.WebControls
 		{
 			if (tableView.ClientID == clientId)
 			{
-				GridTable rows = tableView.ExtractTable();
-				if (rows.Rows.Count > index)
+				GridTable table = tableView.ExtractTable();
+				if (table.Rows.Count > index)
 				{
-					rows.Rows[index].Height = newHeight;
+					table.Rows[index].Height = newHeight;
 				}
 			}
 			else
@@ -593,10 +593,10 @@ namespace Telerik.WebControls
 		{
 			if (tableView.ClientID == clientId)
 			{
-				GridTable rows = tableView.ExtractTable();
-				if (rows.Rows.Count > index && rows.Rows[index] is GridDataItem)
+				GridTable table = tableView.ExtractTable();
+				if (table.Rows.Count > index && table.Rows[index] is GridDataItem)
 				{
-					(rows.Rows[index] as GridDataItem).Display = display;
+					(table.Rows[index] as GridDataItem).Display = display;
 				}
 			}
 			else
@@ -622,7 +622,7 @@ namespace Telerik.WebControls
 			for (int i = 0; i < expandedRows.Length; i++)
 			{
 				string[] expandInfo = expandedRows[i].Split(',');
-				string clientId = expandInfo[0].ToString();
+				string clientId = expandInfo[0];
 				int index = int.Parse(expandInfo[1]);
 
 				GridTableView tableView = _owner.MasterTableView;
@@ -637,7 +637,7 @@ namespace Telerik.WebControls
 			for (int i = 0; i < collapsedRows.Length; i++)
 			{
 				string[] collapseInfo = collapsedRows[i].Split(',');
-				string clientId = collapseInfo[0].ToString();
+				string clientId = collapseInfo[0];
 				int index = int.Parse(collapseInfo[1]);
 				GridTableView tableView = _owner.MasterTableView;
 				ExpandRowInSpecifiedHierarchy(tableView, clientId, index, false);
@@ -647,10 +647,10 @@ namespace Telerik.WebControls
 		{
 			if (tableView.ClientID == clientId)
 			{
-				GridTable rows = tableView.ExtractTable();
-				if (rows.Rows.Count > index && rows.Rows[index] is GridDataItem)
+				GridTable table = tableView.ExtractTable();
+				if (table.Rows.Count > index && table.Rows[index] is GridDataItem)
 				{
-					(rows.Rows[index] as GridDataItem).Expanded = expanded;
+					(table.Rows[index] as GridDataItem).Expanded = expanded;
 				}
 			}
 			else
@@ -679,7 +679,7 @@ namespace Telerik.WebControls
 			for (int i = 0; i < expandedRows.Length; i++)
 			{
 				string[] expandInfo = expandedRows[i].Split(',');
-				string clientId = expandInfo[0].ToString();
+				string clientId = expandInfo[0];
 				int index = int.Parse(expandInfo[1]);
 				GridTableView tableView = _owner.MasterTableView;
 				ExpandGroupRowsInSpecifiedHierarchy(tableView, clientId, index, true);
@@ -694,7 +694,7 @@ namespace Telerik.WebControls
 			for (int i = 0; i < expandedRows.Length; i++)
 			{
 				string[] expandInfo = expandedRows[i].Split(',');
-				string clientId = expandInfo[0].ToString();
+				string clientId = expandInfo[0];
 				int index = int.Parse(expandInfo[1]);
 				GridTableView tableView = _owner.MasterTableView;
 				ExpandGroupRowsInSpecifiedHierarchy(tableView, clientId, index, false);
@@ -704,10 +704,10 @@ namespace Telerik.WebControls
 		{
 			if (tableView.ClientID == clientId)
 			{
-				GridTable rows = tableView.ExtractTable();
-				if (rows.Rows.Count > index && rows.Rows[index] is GridGroupHeaderItem)
+				GridTable table = tableView.ExtractTable();
+				if (table.Rows.Count > index && table.Rows[index] is GridGroupHeaderItem)
 				{
-					(rows.Rows[index] as GridGroupHeaderItem).Expanded = expand;
+					(table.Rows[index] as GridGroupHeaderItem).Expanded = expand;
 				}
 			}
 			else
@@ -755,8 +755,8 @@ namespace Telerik.WebControls
 		{
 			if (tableView.ClientID == clientId)
 			{
-				GridTable rows = tableView.ExtractTable();
-				if (rows.Rows.Count > index)
+				GridTable table = tableView.ExtractTable();
+				if (table.Rows.Count > index)
 				{
 					TableRow row = tableView.ExtractTable().Rows[index];
 					if (row is GridDataItem)
@@ -872,10 +872,10 @@ namespace Telerik.WebControls
 		{
 			if (tableView.ClientID == clientId)
 			{
-				GridTable rows = tableView.ExtractTable();
-				if (rows.Rows.Count > index)
+				GridTable table = tableView.ExtractTable();
+				if (table.Rows.Count > index)
 				{
-					(rows.Rows[index] as GridItem).Edit = true;
+					(table.Rows[index] as GridItem).Edit = true;
 					tableView.Rebind();
 				}
 			}

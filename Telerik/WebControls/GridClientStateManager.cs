@@ -28,7 +28,7 @@ namespace Telerik.WebControls
         {
             string postedStoredValue = MergeClientStateValue(storageLine, postCollection[grid.ClientID + "PostDataValue"]);
 
-            if (!(postedStoredValue == ""))
+            if (postedStoredValue != "")
             {
                 switch (storageLine)
                 {
@@ -118,7 +118,7 @@ namespace Telerik.WebControls
 
                     case "ResizedControl":
                         {
-                            if (this.grid.MasterTableView.xa2ea2645b05e8f3f)
+                            if (this.grid.MasterTableView.AllowControlResize)
                             {
                                 ResizeControl(postedStoredValue);
                             }
@@ -292,8 +292,7 @@ namespace Telerik.WebControls
             string[] items = value.Split(new char[] { ';' });
             for (int i = 0; i < items.Length; i++)
             {
-                string item = items[i];
-                string[] propertyParams = item.Split(new char[] { ',' });
+                string[] propertyParams = items[i].Split(new char[] { ',' });
                 string tableViewClientId = propertyParams[0];
                 int rowIndex = int.Parse(propertyParams[1]);
                 GridTableView gridTableView = this.grid.MasterTableView;
@@ -308,8 +307,7 @@ namespace Telerik.WebControls
             this.grid.SelectedIndexes.Clear();
             for (int i = 0; i < items.Length; i++)
             {
-                string item = items[i];
-                string[] propertyParams = item.Split(new char[] { ',' });
+                string[] propertyParams = items[i].Split(new char[] { ',' });
                 string tableViewClientId = propertyParams[0];
                 GridTableView gridTableView = this.grid.MasterTableView;
                 for (int j = 1; j < propertyParams.Length; j++)
@@ -323,7 +321,7 @@ namespace Telerik.WebControls
             }
             if (items.Length > 0)
             {
-                this.grid.xbf58ba3168257757(EventArgs.Empty);
+                this.grid.RaiseSelectedIndexChanged(EventArgs.Empty);
             }
         }
 
@@ -331,10 +329,10 @@ namespace Telerik.WebControls
         {
             if (owner.ClientID == ownerClientId)
             {
-                x10da90eb9c780c82 table = owner.xd41570502a53b37f();
+                GridTable table = owner.ExtractTable();
                 if (table.Rows.Count > rowIndex)
                 {
-                    TableRow row = owner.xd41570502a53b37f().Rows[rowIndex];
+                    TableRow row = owner.ExtractTable().Rows[rowIndex];
                     if (row is GridDataItem)
                     {
                         ((GridDataItem)row).Selected = true;
@@ -375,7 +373,7 @@ namespace Telerik.WebControls
         {
             if (owner.ClientID == ownerClientId)
             {
-                x10da90eb9c780c82 table = owner.xd41570502a53b37f();
+                GridTable table = owner.ExtractTable();
                 if (table.Rows.Count > rowIndex)
                 {
                     ((GridItem)table.Rows[rowIndex]).Edit = true;
@@ -432,7 +430,7 @@ namespace Telerik.WebControls
         {
             if (owner.ClientID == ownerClientId)
             {
-                owner.xd41570502a53b37f();
+                owner.ExtractTable();
                 return;
             }
             foreach (GridItem item in owner.Items)
@@ -454,13 +452,12 @@ namespace Telerik.WebControls
             string[] items = value.Split(new char[] { ';' });
             for (int i = 0; i < items.Length; i++)
             {
-                string item = items[i];
-                string[] propertyParams = item.Split(new char[] { ',' });
+                string[] propertyParams = items[i].Split(new char[] { ',' });
                 string tableViewClientID = propertyParams[0];
                 int rowIndex = int.Parse(propertyParams[1]);
-                Unit unitHeigth = Unit.Parse(propertyParams[2]);
+                Unit unitHeight = Unit.Parse(propertyParams[2]);
                 GridTableView gridTableView = this.grid.MasterTableView;
-                ApplySerializedResizeHeight(gridTableView, tableViewClientID, unitHeigth, rowIndex);
+                ApplySerializedResizeHeight(gridTableView, tableViewClientID, unitHeight, rowIndex);
             }
         }
 
@@ -468,7 +465,7 @@ namespace Telerik.WebControls
         {
             if (owner.ClientID == ownerClientId)
             {
-                x10da90eb9c780c82 table = owner.xd41570502a53b37f();
+                GridTable table = owner.ExtractTable();
                 if (table.Rows.Count > rowIndex)
                 {
                     table.Rows[rowIndex].Height = newHeight;
@@ -529,8 +526,7 @@ namespace Telerik.WebControls
 
         protected void ApplyGridWidth(string value)
         {
-            Unit resizedGridWidth = this.grid.Width;
-            if (resizedGridWidth.ToString().IndexOf("%") == -1)
+            if (this.grid.Width.ToString().IndexOf("%") == -1)
             {
                 this.grid.Width = Unit.Parse(value.Replace(";", ""));
             }
@@ -563,8 +559,7 @@ namespace Telerik.WebControls
                 if (controlId.IndexOf(this.grid.MasterTableView.ClientID + "_Header") != -1)
                 {
                     this.grid.MasterTableView.Width = scrollAreaWidth;
-                    Unit gridWidth = this.grid.Width;
-                    if (gridWidth.ToString().IndexOf("%") == -1)
+                    if (this.grid.Width.ToString().IndexOf("%") == -1)
                     {
                         this.grid.ClientSettings.Scrolling.ScrollWidth = Unit.Parse(words[2]);
                     }
@@ -647,9 +642,9 @@ namespace Telerik.WebControls
                 {
                     owner.RenderColumns[columnIndex].HeaderStyle.Width = width;
                 }
-                if (owner.x69dfcc471ba252a0.RenderColumns.Length > columnIndex)
+                if (owner.RenderTableView.RenderColumns.Length > columnIndex)
                 {
-                    owner.x69dfcc471ba252a0.RenderColumns[columnIndex].HeaderStyle.Width = width;
+                    owner.RenderTableView.RenderColumns[columnIndex].HeaderStyle.Width = width;
                 }
                 return;
             }
@@ -715,9 +710,9 @@ namespace Telerik.WebControls
         {
             if (owner.ClientID == ownerClientId)
             {
-                if (owner.x69dfcc471ba252a0.RenderColumns.Length > columnIndex)
+                if (owner.RenderTableView.RenderColumns.Length > columnIndex)
                 {
-                    owner.x69dfcc471ba252a0.RenderColumns[columnIndex].Display = display;
+                    owner.RenderTableView.RenderColumns[columnIndex].Display = display;
                 }
                 return;
             }
@@ -762,10 +757,10 @@ namespace Telerik.WebControls
             {
 
                 string[] words = gridWords[i].Split(new char[] { ',' });
-                string tableViewClienId = words[0];
+                string tableViewClientId = words[0];
                 int index = int.Parse(words[1]);
                 GridTableView gridTableView = this.grid.MasterTableView;
-                this.ApplyDisplayRow(gridTableView, tableViewClienId, index, true);
+                this.ApplyDisplayRow(gridTableView, tableViewClientId, index, true);
 
 
             }
@@ -778,10 +773,10 @@ namespace Telerik.WebControls
             for (int i = 0; i < gridWords.Length; i++)
             {
                 string[] words = gridWords[i].Split(new char[] { ',' });
-                string tableViewClientInd = words[0];
+                string tableViewClientId = words[0];
                 int index = int.Parse(words[1]);
                 GridTableView gridTableView = this.grid.MasterTableView;
-                this.ApplyDisplayRow(gridTableView, tableViewClientInd, index, false);
+                this.ApplyDisplayRow(gridTableView, tableViewClientId, index, false);
             }
         }
 
@@ -789,7 +784,7 @@ namespace Telerik.WebControls
         {
             if (owner.ClientID == ownerClientId)
             {
-                x10da90eb9c780c82 table = owner.xd41570502a53b37f();
+                GridTable table = owner.ExtractTable();
                 if (table.Rows.Count > rowIndex)
                 {
                     TableRow row = table.Rows[rowIndex];
@@ -844,7 +839,7 @@ namespace Telerik.WebControls
         {
             if (owner.ClientID == ownerClientId)
             {
-                x10da90eb9c780c82 table = owner.xd41570502a53b37f();
+                GridTable table = owner.ExtractTable();
                 if (table.Rows.Count > rowIndex)
                 {
                     TableRow row = table.Rows[rowIndex];
@@ -899,7 +894,7 @@ namespace Telerik.WebControls
         {
             if (owner.ClientID == ownerClientId)
             {
-                x10da90eb9c780c82 table = owner.xd41570502a53b37f();
+                GridTable table = owner.ExtractTable();
                 if (table.Rows.Count > rowIndex)
                 {
                     TableRow row = table.Rows[rowIndex];
@@ -982,18 +977,18 @@ namespace Telerik.WebControls
                 {
                     GridGroupByExpression groupByExpression = new GridGroupByExpression(owner.RenderColumns[columnIndex]);
                     GridGroupsChangingEventArgs eArgs = new GridGroupsChangingEventArgs(owner, groupByExpression, GridGroupsChangingAction.Group);
-                    this.grid.xe14f0f4cd29ef63c(eArgs);
+                    this.grid.OnGroupsChanging(eArgs);
                     if (!eArgs.Canceled)
                     {
                         groupByExpression = eArgs.Expression;
                         GridRebindReason rebindReason = GridRebindReason.PostBackEvent;
-                        if (owner.x294abc0d96585141)
+                        if (owner.IsDetailTable)
                         {
                             rebindReason |= GridRebindReason.DetailTableBinding;
                         }
-                        owner.x2dc495cf34623a9f(rebindReason);
+                        owner.SetRebindReason(rebindReason);
                         owner.GroupByExpressions.Add(groupByExpression);
-                        owner.x4b5cdd36a773dc7a();
+                        owner.InternalRebind();
                     }
                 }
                 return;
