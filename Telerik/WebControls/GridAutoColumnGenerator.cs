@@ -64,13 +64,13 @@ namespace Telerik.WebControls
 			for (int i = 0; i < existingColumnsForSameField.Length; i++)
 			{
 				GridColumn foundCol = existingColumnsForSameField[i];
-				if (foundCol._set_DataType)
+				if (foundCol.DataTypeSet)
 				{
 					continue;
 				}
 
 				foundCol.DataType = dataType;
-				if (foundCol.HasRelatedColumn && !foundCol.RelatedColumn._set_DataType)
+				if (foundCol.HasRelatedColumn && !foundCol.RelatedColumn.DataTypeSet)
 				{
 					foundCol.RelatedColumn.DataType = foundCol.DataType;
 				}
@@ -110,7 +110,7 @@ namespace Telerik.WebControls
 		{
 			base.FinishedParsingProperties(dataItemInstance);
 
-			if (!this.AllParsedFieldsAreNewColumns)
+			if (!this.IsConfiguredViaColumns)
 				return;
 
 			this.generateColumns = false;
@@ -144,7 +144,7 @@ namespace Telerik.WebControls
 			}
 		}
 
-		private bool AllParsedFieldsAreNewColumns
+		private bool IsConfiguredViaColumns
 		{
 			get
 			{
@@ -155,7 +155,7 @@ namespace Telerik.WebControls
 		protected override void OnNoBindableProperties()
 		{
 			//The data source already has columns that we can use.
-			if (this.AllParsedFieldsAreNewColumns)
+			if (this.IsConfiguredViaColumns)
 				return;
 
 			base.OnNoBindableProperties();

@@ -107,7 +107,7 @@ namespace Telerik.WebControls
 		/// <summary>
 		/// Whether DataType was set, so the type read from the data source leaves it alone.
 		/// </summary>
-		internal bool _set_DataType
+		internal bool DataTypeSet
 		{
 			get
 			{

@@ -69,15 +69,13 @@ namespace Telerik.WebControls
 
 		private DataTable CloneMergedDataTableStructure(DataTable source)
 		{
-			GridGroupByField field;
 			DataTable newDataTable = new DataTable();
 			newDataTable.Locale = (CultureInfo)source.Locale.Clone();
 			newDataTable.CaseSensitive = source.CaseSensitive;
 
 			DataColumn column;
-			foreach (object obj1 in this._fields)
+			foreach (GridGroupByField field in this._fields)
 			{
-				field = (GridGroupByField) obj1;
 				column = source.Columns[field.FieldName];
 				if (column == null)
 				{

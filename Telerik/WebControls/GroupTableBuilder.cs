@@ -174,7 +174,7 @@ namespace Telerik.WebControls
 
 		private void Prepare(DataTable newTable, DataTable sourceTable, string filterExpression, int startIndex, int endIndex, bool isPaged)
 		{
-			DataRow[] table = null;
+			DataRow[] rows = null;
 			int firstItem;
 			int lastItem;
 			int groupCounter;
@@ -194,7 +194,7 @@ namespace Telerik.WebControls
 			this.gridTable.Locale = (System.Globalization.CultureInfo)sourceTable.Locale.Clone();
 			this.gridTable.CaseSensitive = sourceTable.CaseSensitive;
 			
-			table = sourceTable.Select(filterExpression,sortExpression);
+			rows = sourceTable.Select(filterExpression,sortExpression);
 
 			if(isPaged)
 			{
@@ -204,15 +204,15 @@ namespace Telerik.WebControls
 			else
 			{
 				firstItem = 0;
-				lastItem = table.Length - 1;
+				lastItem = rows.Length - 1;
 			}
 
-			if(firstItem > table.Length - 1)
+			if(firstItem > rows.Length - 1)
 			{
 				return;
 			}
 
-			refSourceDataRow = table[firstItem];
+			refSourceDataRow = rows[firstItem];
 			groupCounter = 1;
 			newRow = newTable.NewRow();
 
@@ -220,7 +220,7 @@ namespace Telerik.WebControls
 			i = firstItem - 1;
 			while(i >= 0 && isPaged)
 			{
-				currentSourceDataRow = table[i];
+				currentSourceDataRow = rows[i];
 				isMatch = CompareGroupByValues(currentSourceDataRow, refSourceDataRow, sourceTable.CaseSensitive);
 				if(!isMatch)
 				{
@@ -256,7 +256,7 @@ namespace Telerik.WebControls
 			if(firstItem == lastItem)
 			{
 				splitGroupValue = newRow["SplitGroup"];
-				if(splitGroupValue != (object)System.DBNull.Value)
+				if(splitGroupValue != System.DBNull.Value)
 				{
 					splitGroup = (GridSplitGroup)splitGroupValue;
 					splitGroup.GroupItemsCount = groupCounter;
@@ -264,7 +264,7 @@ namespace Telerik.WebControls
 				}
 			}
 
-			refSourceDataRow = table[firstItem];
+			refSourceDataRow = rows[firstItem];
 			if(isPaged)
 			{
 				this.gridTable.ImportRow(refSourceDataRow);
@@ -277,12 +277,12 @@ namespace Telerik.WebControls
 			{
 				itemCount++;
 				groupCounter++;
-				currentSourceDataRow = table[i];
+				currentSourceDataRow = rows[i];
 				isMatch = CompareGroupByValues(currentSourceDataRow, refSourceDataRow, sourceTable.CaseSensitive);
 				if(!isMatch)
 				{
 					splitGroupValue = newRow["SplitGroup"];
-					if(splitGroupValue != (object)System.DBNull.Value)
+					if(splitGroupValue != System.DBNull.Value)
 					{
 						splitGroup = (GridSplitGroup)splitGroupValue;
 						splitGroup.GroupItemsCount = groupCounter - 1;
@@ -293,10 +293,10 @@ namespace Telerik.WebControls
 					groupCounter = 1;
 					itemCount = 0;
 				}
-				else if(i == table.Length - 1)
+				else if(i == rows.Length - 1)
 				{
 					splitGroupValue = newRow["SplitGroup"];
-					if(splitGroupValue != (object)System.DBNull.Value)
+					if(splitGroupValue != System.DBNull.Value)
 					{
 						splitGroup = (GridSplitGroup)splitGroupValue;
 					}
@@ -323,24 +323,24 @@ namespace Telerik.WebControls
 			// items of the last group that lie after the page
 			groupCounter++;
 			isFirstExtraItem = true;
-			while(i < table.Length && isPaged)
+			while(i < rows.Length && isPaged)
 			{
-				currentSourceDataRow = table[i];
+				currentSourceDataRow = rows[i];
 				isMatch = CompareGroupByValues(currentSourceDataRow, refSourceDataRow, sourceTable.CaseSensitive);
 				if(!isMatch)
 				{
 					splitGroupValue = newRow["SplitGroup"];
-					if(splitGroupValue != (object)System.DBNull.Value)
+					if(splitGroupValue != System.DBNull.Value)
 					{
 						splitGroup = (GridSplitGroup)splitGroupValue;
 						splitGroup.GroupItemsCount = groupCounter - 1;
 					}
 					break;
 				}
-				if(i == table.Length - 1)
+				if(i == rows.Length - 1)
 				{
 					splitGroupValue = newRow["SplitGroup"];
-					if(splitGroupValue == (object)System.DBNull.Value)
+					if(splitGroupValue == System.DBNull.Value)
 					{
 						splitGroup = new GridSplitGroup();
 						newRow["SplitGroup"] = splitGroup;
@@ -362,7 +362,7 @@ namespace Telerik.WebControls
 					if(isFirstExtraItem)
 					{
 						splitGroupValue = newRow["SplitGroup"];
-						if(splitGroupValue == (object)System.DBNull.Value)
+						if(splitGroupValue == System.DBNull.Value)
 						{
 							splitGroup = new GridSplitGroup();
 							splitGroup.ActualItemCount = itemCount + 1;

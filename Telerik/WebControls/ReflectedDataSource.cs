@@ -190,7 +190,7 @@ namespace Telerik.WebControls
             if (ShouldCreateColumn(descriptor.PropertyType, columnName))
             {
                 BindableDataColumn tempCol = new BindableDataColumn();
-                tempCol.ColumnName = columnName                ;
+                tempCol.ColumnName = columnName;
                 tempCol.ReadOnly = descriptor.IsReadOnly;
                 tempCol.DataType = GetPropertyType(descriptor.PropertyType);
                 _dataTable.Columns.Add(tempCol);
@@ -294,7 +294,7 @@ namespace Telerik.WebControls
         {
             _dataTable.Columns.Add(new BindableDataColumn("OriginalDataItem", typeof(object)));
 
-            foreach (object enumerable in RawEnumerable)
+            foreach (object dataItem in RawEnumerable)
             {
                 DataRow newRow = _dataTable.NewRow();
 
@@ -304,21 +304,21 @@ namespace Telerik.WebControls
                         continue;
 
                     // Unbound
-                    if (enumerable is DataRow)
+                    if (dataItem is DataRow)
                     {
-                        newRow[currentColumn.ColumnName] = ((DataRow)enumerable)[currentColumn.ColumnName];
+                        newRow[currentColumn.ColumnName] = ((DataRow)dataItem)[currentColumn.ColumnName];
                         continue;
                     }
 
                     
                     if (currentColumn.IsSimpleItem)
                     {
-                        newRow[currentColumn.ColumnName] = enumerable;
+                        newRow[currentColumn.ColumnName] = dataItem;
                         continue;
                     }
 
 
-                    object resultedValue = GridFindPropertyDescriptor.GetPropertyValue(enumerable, currentColumn.ColumnName, DBNull.Value);
+                    object resultedValue = GridFindPropertyDescriptor.GetPropertyValue(dataItem, currentColumn.ColumnName, DBNull.Value);
                     if (resultedValue == null &&
                         _existingColumns != null &&
                         _existingColumns[0] != null &&
@@ -327,7 +327,7 @@ namespace Telerik.WebControls
                         if (!_existingColumns[0].Owner.RetrieveNullAsDBNull)
                         {
                             throw new GridBindingException(string.Format(
-                                "Unable to find property {0} within a DataItem of type {1}", currentColumn.ColumnName, enumerable.GetType().FullName));
+                                "Unable to find property {0} within a DataItem of type {1}", currentColumn.ColumnName, dataItem.GetType().FullName));
                         }
 
                         resultedValue = DBNull.Value;
@@ -336,13 +336,13 @@ namespace Telerik.WebControls
                     newRow[currentColumn.ColumnName] = resultedValue;
                 }
 
-                if (enumerable is DataRow)
+                if (dataItem is DataRow)
                 {
                     newRow["OriginalDataItem"] = DBNull.Value;
                 }
                 else
                 {
-                    newRow["OriginalDataItem"] = enumerable;
+                    newRow["OriginalDataItem"] = dataItem;
                 }
 
                 _dataTable.Rows.Add(newRow);
