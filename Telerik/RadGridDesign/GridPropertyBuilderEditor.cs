@@ -25,15 +25,11 @@ namespace Telerik.RadGridDesign
 			GridDesigner designer = null;
 			PropertyBuilderDialog propertyBuilder = null;
 			bool res = true;
-			bool inTemplateMode = false;
 			
-			IDesignerHost host = (IDesignerHost)((IServiceProvider)radGrid.Site).GetService(typeof(IDesignerHost));
-			System.ComponentModel.Design.IDesigner gridDesigner = host.GetDesigner(radGrid);
-			designer = (GridDesigner) gridDesigner;
+			IDesignerHost host = (IDesignerHost)radGrid.Site.GetService(typeof(IDesignerHost));
+			designer = (GridDesigner) host.GetDesigner(radGrid);
 
-			inTemplateMode = designer.InTemplateMode;
-
-			if(inTemplateMode)
+			if(designer.InTemplateMode)
 			{
 				MessageBox.Show("The control does not support property editing while it is in template editing mode.\n" +
 					"You must first exit out of template editing before bringing up the Property Builder.",

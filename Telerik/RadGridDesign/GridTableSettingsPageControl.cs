@@ -20,7 +20,7 @@ namespace Telerik.RadGridDesign
         private PropertyPageBase.EnumerableDataSource dataSource;
         private SelectionComboBox dataMemberCombo;
         private SelectionComboBox dataKeyFieldCombo;
-        private bool ignoreTextChange;
+        private bool comboBoxesChanged;
         private CheckBox showFooterCheck;
         private CheckBox showHeaderCheck;
         private GroupLabel label1;
@@ -65,9 +65,8 @@ namespace Telerik.RadGridDesign
             editable.AllowSorting = this.allowSortingCheck.Checked;
             editable.AllowMultiColumnSorting = this.allowMultiColumnSortingCheck.Checked;
             editable.AllowFilteringByColumn = this.allowFilteringCheck.Checked;
-            string keyNames = this.dataKeyFieldCombo.Text.Trim();
-            editable.DataKeyNames = keyNames;
-            if (ignoreTextChange)
+            editable.DataKeyNames = this.dataKeyFieldCombo.Text.Trim();
+            if (comboBoxesChanged)
             {
                 GridDesigner designer = GridEditor.RadGridDesigner;
                 if (!this.dataSource.HasDataMembers)
@@ -221,7 +220,7 @@ namespace Telerik.RadGridDesign
             }
             this.dataSource.CurrentDataMember = dataMember;
             this.setupDataKeyNames();
-            this.ignoreTextChange = true;
+            this.comboBoxesChanged = true;
             GridEditor.OnIsDirtyChanged();
             this.UpdateComboBoxSelectability();
         }
@@ -254,7 +253,7 @@ namespace Telerik.RadGridDesign
             {
                 return;
             }
-            this.ignoreTextChange = true;
+            this.comboBoxesChanged = true;
             GridEditor.OnIsDirtyChanged();
         }
 
@@ -506,7 +505,7 @@ namespace Telerik.RadGridDesign
         }
         private void GridTableSettingsPageControl_Load(object sender, System.EventArgs e)
         {
-            this.ignoreTextChange = false;
+            this.comboBoxesChanged = false;
         }
         
         #endregion

@@ -12,13 +12,12 @@ namespace Telerik.RadGridDesign
 
 		public override IGridColumn CreateColumn()
 		{
-			GridTemplateColumn newData = new GridTemplateColumn();
-			IGridColumn list = new TemplateColumnAdapter(newData);
+			IGridColumn adapter = new TemplateColumnAdapter(new GridTemplateColumn());
 		
 			// The adapter is returned only after LoadColumnInfo has run on it.
-			list.LoadColumnInfo();
+			adapter.LoadColumnInfo();
 
-			return list;
+			return adapter;
 		}
 	}
 }

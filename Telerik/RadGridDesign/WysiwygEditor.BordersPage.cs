@@ -11,7 +11,7 @@ namespace Telerik.RadGridDesign
         internal const int IDX_DATA = 2;
         internal const int IDX_BORDERS = 3;
 
-        private BordersEditorControl BrdOpt { get { return (BordersEditorControl)this.Controls[0]; } }
+        private BordersEditorControl BordersControl { get { return (BordersEditorControl)this.Controls[0]; } }
 
 
         private void InitializeControl()
@@ -22,8 +22,7 @@ namespace Telerik.RadGridDesign
             // Clear all controls first, just in case
             this.Controls.Clear();
 
-            Control piControl = new BordersEditorControl();
-            this.Controls.Add(piControl);
+            this.Controls.Add(new BordersEditorControl());
 
             this.Size = new System.Drawing.Size(464, 432);
 
@@ -38,12 +37,12 @@ namespace Telerik.RadGridDesign
         protected override void LoadComponent()
         {
             InitializeComponent();
-            this.BrdOpt.LoadControl();
+            this.BordersControl.LoadControl();
         }
 
         protected override void SaveComponent()
         {
-            this.BrdOpt.SaveControl();
+            this.BordersControl.SaveControl();
         }
 
         public override void SetComponent(IComponent component)

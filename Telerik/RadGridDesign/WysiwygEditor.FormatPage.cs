@@ -16,9 +16,7 @@ namespace Telerik.RadGridDesign
 			// Clear all controls first, just in case
 			this.Controls.Clear();
 
-			Control fdgControl = new FormatEditorControl();
-
-			this.Controls.Add(fdgControl);
+			this.Controls.Add(new FormatEditorControl());
 
             this.Size = new System.Drawing.Size(464, 432);
 

@@ -15,8 +15,7 @@ namespace Telerik.RadGridDesign
 			// Clear all controls first, just in case
 			this.Controls.Clear();
 
-            Control piControl = new PagingEditorControl();
-			this.Controls.Add(piControl);
+			this.Controls.Add(new PagingEditorControl());
 			
 			this.Size = new System.Drawing.Size(464, 432);
 
