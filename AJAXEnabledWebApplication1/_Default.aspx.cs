@@ -45,7 +45,7 @@ namespace AJAXEnabledWebApplication1
 			menu.Items.Add(item2);
 
 			// add the control to the tooltip manager array
-			RadToolTipManager1.TargetControls.Add(item2.ID.ToString());
+			RadToolTipManager1.TargetControls.Add(item2.ID);
 		}
 
 		/// <summary>

@@ -54,7 +54,7 @@ namespace GridUserControlEditFormCS {
 		private void RadGrid1_ItemCreated(object sender, GridItemEventArgs e) {
 			// The flag lives in Session, so it follows the user across requests and replaces the
 			// edit form of whichever row is being edited.
-			if (e.Item is GridEditFormItem && e.Item.IsInEditMode && Convert.ToBoolean(Session["changeEditForm"] != null)) {
+			if (e.Item is GridEditFormItem && e.Item.IsInEditMode && Session["changeEditForm"] != null) {
 				GridEditFormItem editForm = (GridEditFormItem)e.Item;
 				// Clearing the cell drops the normal edit form before the upload input and buttons
 				// are added in its place.

@@ -593,7 +593,7 @@ namespace Telerik.WebControls
 			if (useDataSource)
 			{
 				ViewState["_ItemCount"] = itemCount;
-				ViewState["_EditedItems"] = (int[])editedIndexes.ToArray(typeof(int));
+				ViewState["_EditedItems"] = editedIndexes.ToArray(typeof(int));
 			}
 		}
 

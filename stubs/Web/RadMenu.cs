@@ -49,7 +49,7 @@ namespace Telerik.WebControls
 		/// </summary>
 		internal string ItemClientID(RadMenuItem item)
 		{
-			int k = 0;
+			int sameIdBefore = 0;
 			foreach (RadMenuItem other in Items)
 			{
 				if (other == item)
@@ -58,10 +58,10 @@ namespace Telerik.WebControls
 				}
 				if (other.ID == item.ID)
 				{
-					k++;
+					sameIdBefore++;
 				}
 			}
-			return ClientID + "_" + item.ID + ((k > 0) ? "_" + k : "");
+			return ClientID + "_" + item.ID + ((sameIdBefore > 0) ? "_" + sameIdBefore : "");
 		}
 
 		protected override void RenderContents(HtmlTextWriter writer)

@@ -78,8 +78,8 @@ namespace Telerik.Web.UI
 		/// <summary>The tooltip for the element of that client id.</summary>
 		private void RenderToolTip(HtmlTextWriter writer, string targetClientID, string toolTip, int n)
 		{
-			string tip = ClientID + "_" + n;
-			writer.AddAttribute(HtmlTextWriterAttribute.Id, tip);
+			string tipClientID = ClientID + "_" + n;
+			writer.AddAttribute(HtmlTextWriterAttribute.Id, tipClientID);
 			writer.AddAttribute("data-target", targetClientID);
 			writer.AddAttribute(HtmlTextWriterAttribute.Class, "tooltip");
 			writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
@@ -89,7 +89,7 @@ namespace Telerik.Web.UI
 			writer.RenderBeginTag(HtmlTextWriterTag.Div);
 			writer.WriteEncodedText(toolTip);
 			writer.RenderEndTag();
-			writer.Write("<script type=\"text/javascript\">(function(){var t=document.getElementById('" + targetClientID + "'),d=document.getElementById('" + tip + "');if(t){t.onmouseover=function(){var r=t.getBoundingClientRect();d.style.left=(r.left+window.scrollX)+'px';d.style.top=(r.bottom+window.scrollY)+'px';d.style.display='block';};t.onmouseout=function(){d.style.display='none';};}})();</script>");
+			writer.Write("<script type=\"text/javascript\">(function(){var t=document.getElementById('" + targetClientID + "'),d=document.getElementById('" + tipClientID + "');if(t){t.onmouseover=function(){var r=t.getBoundingClientRect();d.style.left=(r.left+window.scrollX)+'px';d.style.top=(r.bottom+window.scrollY)+'px';d.style.display='block';};t.onmouseout=function(){d.style.display='none';};}})();</script>");
 		}
 	}
 }
