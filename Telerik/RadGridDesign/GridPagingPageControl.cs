@@ -89,9 +89,7 @@ GridPagerStyle pagerStyle=settings.PagerStyle;
 allowPagingCheck.Checked=settings.AllowPaging;
 allowCustomPagingCheck.Checked=settings.AllowCustomPaging;
 
-int pageSize=settings.PageSize;
-
-pageSizeEdit.Text=pageSize.ToString();
+pageSizeEdit.Text=settings.PageSize.ToString();
 
 visibleCheck.Checked=pagerStyle.Visible;
 // The combo item order must match the enum values, because the index is cast directly.
@@ -101,9 +99,7 @@ posCombo.SelectedIndex=(int)pagerStyle.Position;
 nextPageTextEdit.Text=pagerStyle.NextPageText;
 prevPageTextEdit.Text=pagerStyle.PrevPageText;
 
-int pageButtonCount=pagerStyle.PageButtonCount;
-
-pageButtonCountEdit.Text=pageButtonCount.ToString();
+pageButtonCountEdit.Text=pagerStyle.PageButtonCount.ToString();
 // Called explicitly because the change handlers skip it while loading.
 UpdateControls();
 }

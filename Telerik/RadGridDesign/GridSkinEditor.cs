@@ -31,7 +31,6 @@ namespace Telerik.RadGridDesign
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value) 
 		{			
 			this.context = context;
-			IDesignerHost host = (IDesignerHost) provider.GetService(typeof(IDesignerHost));			
 
 			component = GetComponent(provider);
 			
@@ -55,7 +54,6 @@ namespace Telerik.RadGridDesign
 
 			dVals.HotTracking = true;
 			dVals.Click += new EventHandler(ListView1_Click);
-			int j=0;
 			foreach (string skinDir in skinDirs)
 			{
 				string name = System.IO.Path.GetFileName(skinDir);
@@ -69,7 +67,6 @@ namespace Telerik.RadGridDesign
 				// items to pictures and to the current skin by name.
 				iList.Images.Add(name, pb.Image);
 				dVals.Items.Add (name, name, name);
-				j++;
 			}
 
 			// DropDownControl blocks until the drop-down closes, so the current skin is selected

@@ -151,11 +151,11 @@ namespace Telerik.RadGridDesign
 			System.ComponentModel.ISite iSite = GridEditor.CurrentGrid.Site;
 			if (iSite != null)
 			{
-				System.ComponentModel.IContainer contianer = (System.ComponentModel.IContainer) iSite.GetService(typeof(System.ComponentModel.IContainer));
+				System.ComponentModel.IContainer container = (System.ComponentModel.IContainer) iSite.GetService(typeof(System.ComponentModel.IContainer));
 				System.ComponentModel.ComponentCollection oComponents = null;
-				if(contianer != null)
+				if(container != null)
 				{
-					oComponents = contianer.Components;
+					oComponents = container.Components;
 					if (oComponents != null)
 					{
 
@@ -175,19 +175,19 @@ namespace Telerik.RadGridDesign
 			return null;
 		}
 
-		private void showHeaderCheck_Click (object sender, System.EventArgs e)
+		private void showHeaderCheck_CheckedChanged (object sender, System.EventArgs e)
 		{
 			if (!(GridEditor.IsLoading ()))
 				GridEditor.SetDirty ();
 		}
 
-		private void showFooterCheck_Click (object sender, System.EventArgs e)
+		private void showFooterCheck_CheckedChanged (object sender, System.EventArgs e)
 		{
 			if (!(GridEditor.IsLoading ()))
 				GridEditor.SetDirty ();
 		}
 
-		private void allowSortingCheck_Click (object sender, System.EventArgs e)
+		private void allCheck_CheckedChanged (object sender, System.EventArgs e)
 		{
 			if (!(GridEditor.IsLoading ()))
 				GridEditor.SetDirty ();
@@ -220,8 +220,7 @@ namespace Telerik.RadGridDesign
 			tableInfo.AllowMultiColumnSorting = allowMultiColumnSortingCheck.Checked;
 			tableInfo.AllowFilteringByColumn = allowFilteringCheck.Checked;
 
-			string keyNames = dataKeyFieldCombo.Text.Trim();
-			tableInfo.DataKeyNames = keyNames;
+			tableInfo.DataKeyNames = dataKeyFieldCombo.Text.Trim();
 
 			if (m_fComboBoxesChanged)
 			{
@@ -325,7 +324,7 @@ namespace Telerik.RadGridDesign
 			this.dataKeyFieldCombo.Size = new System.Drawing.Size (340, 21);
 			this.dataKeyFieldCombo.Sorted = true;
 			this.dataKeyFieldCombo.TabIndex = 6;
-			this.dataKeyFieldCombo.TextChanged += new System.EventHandler (this.InformUserOfChange);
+			this.dataKeyFieldCombo.TextChanged += new System.EventHandler (this.dataKeyFieldCombo_TextChanged);
 			this.dataKeyFieldCombo.SelectedIndexChanged += new System.EventHandler (this.dataKeyFieldCombo_SelectedIndexChanged);
 			// 
 			// columnInfoLabel
@@ -351,7 +350,7 @@ namespace Telerik.RadGridDesign
 			this.showHeaderCheck.Size = new System.Drawing.Size (160, 16);
 			this.showHeaderCheck.TabIndex = 9;
 			this.showHeaderCheck.Text = "Show &header";
-			this.showHeaderCheck.CheckedChanged += new System.EventHandler (this.showHeaderCheck_Click);
+			this.showHeaderCheck.CheckedChanged += new System.EventHandler (this.showHeaderCheck_CheckedChanged);
 			// 
 			// showFooterCheck
 			// 
@@ -361,7 +360,7 @@ namespace Telerik.RadGridDesign
 			this.showFooterCheck.Size = new System.Drawing.Size (160, 16);
 			this.showFooterCheck.TabIndex = 10;
 			this.showFooterCheck.Text = "Show &footer";
-			this.showFooterCheck.CheckedChanged += new System.EventHandler (this.showFooterCheck_Click);
+			this.showFooterCheck.CheckedChanged += new System.EventHandler (this.showFooterCheck_CheckedChanged);
 			// 
 			// label6
 			// 
@@ -379,7 +378,7 @@ namespace Telerik.RadGridDesign
 			this.allowSortingCheck.Size = new System.Drawing.Size (160, 16);
 			this.allowSortingCheck.TabIndex = 12;
 			this.allowSortingCheck.Text = "Allow &sorting";
-			this.allowSortingCheck.CheckedChanged += new System.EventHandler (this.allowSortingCheck_Click);
+			this.allowSortingCheck.CheckedChanged += new System.EventHandler (this.allCheck_CheckedChanged);
 			// 
 			// allowMultiColumnSortingCheck
 			// 
@@ -389,7 +388,7 @@ namespace Telerik.RadGridDesign
 			this.allowMultiColumnSortingCheck.Size = new System.Drawing.Size (160, 16);
 			this.allowMultiColumnSortingCheck.TabIndex = 13;
 			this.allowMultiColumnSortingCheck.Text = "Allow &multi-column sorting";
-			this.allowMultiColumnSortingCheck.CheckedChanged += new System.EventHandler (this.allowSortingCheck_Click);
+			this.allowMultiColumnSortingCheck.CheckedChanged += new System.EventHandler (this.allCheck_CheckedChanged);
 			// 
 			// groupLabel1
 			// 
@@ -407,7 +406,7 @@ namespace Telerik.RadGridDesign
 			this.allowFilteringCheck.Size = new System.Drawing.Size (160, 16);
 			this.allowFilteringCheck.TabIndex = 15;
 			this.allowFilteringCheck.Text = "Allow &filtering by column";
-			this.allowFilteringCheck.CheckedChanged += new System.EventHandler (this.allowSortingCheck_Click);
+			this.allowFilteringCheck.CheckedChanged += new System.EventHandler (this.allCheck_CheckedChanged);
 			// 
 			// btnTogglePropertyGrid
 			// 
@@ -490,7 +489,7 @@ namespace Telerik.RadGridDesign
 			GridEditor.SetDirty ();
 		}
 
-		private void InformUserOfChange (object sender, System.EventArgs e)
+		private void dataKeyFieldCombo_TextChanged (object sender, System.EventArgs e)
 		{
 			if (GridEditor.IsLoading ())
 				return;

@@ -42,16 +42,16 @@ namespace Telerik.RadGridDesign
 			
 			IDesignerHost host = (IDesignerHost)provider.GetService(typeof(IDesignerHost));
 			component1 = GetComponent(provider);			
-			HtmlControlDesigner behavior = (HtmlControlDesigner)host.GetDesigner(component1);
-			IHTMLElement element = (IHTMLElement)behavior.Behavior.DesignTimeElement;
+			HtmlControlDesigner designer = (HtmlControlDesigner)host.GetDesigner(component1);
+			IHTMLElement element = (IHTMLElement)designer.Behavior.DesignTimeElement;
 			document = (IHTMLDocument3)element.document;
 			
-			IHTMLElementCollection scripts = (IHTMLElementCollection)(document.getElementsByTagName("script"));
+			IHTMLElementCollection scripts = document.getElementsByTagName("script");
 			foreach(IHTMLScriptElement script in scripts)
 			{		
 				if (script.type != null)
 				{
-					if (script.type.ToString().ToLower() == "text/javascript" || ((IHTMLElement)script).getAttribute("language", 0).ToString().ToLower() == "javascript")
+					if (script.type.ToLower() == "text/javascript" || ((IHTMLElement)script).getAttribute("language", 0).ToString().ToLower() == "javascript")
 					{
 						InsertFunctions(script.text, controlsList);
 					}
@@ -68,7 +68,7 @@ namespace Telerik.RadGridDesign
 			if (document != null)
 			{
 				//get the head element
-				IHTMLElement head = ((IHTMLElementCollection)document.getElementsByTagName("head")).item(null,0) as IHTMLElement;
+				IHTMLElement head = document.getElementsByTagName("head").item(null,0) as IHTMLElement;
 				IHTMLScriptElement scriptBlock = GetScriptBlock(document);
 				if (scriptBlock != null)
 				{		
@@ -90,8 +90,7 @@ namespace Telerik.RadGridDesign
 							Attribute attrib = this.context.PropertyDescriptor.Attributes[typeof(RadClientSideEventParametersAttribute)];
 
 							RadClientSideEventParametersAttribute rpa = (RadClientSideEventParametersAttribute)attrib;
-							IHTMLScriptElement currentEl = scriptBlock;
-							currentEl.text +=
+							scriptBlock.text +=
 								"\r\n\t\tfunction " + functionName + "(" + rpa.Parameters + ")\r\n\t\t{\r\n\t\t\t\r\n\t\t}\r\n";						
 						}
 						//An item from the dropdown was selected
@@ -123,7 +122,7 @@ namespace Telerik.RadGridDesign
 		internal static IHTMLScriptElement GetScriptBlock(IHTMLDocument3 document)
 		{
 			
-			IHTMLElementCollection all = (IHTMLElementCollection)(document.getElementsByTagName("head"));
+			IHTMLElementCollection all = document.getElementsByTagName("head");
 			IHTMLScriptElement firstScriptBlock = null;
 			//first check if we have a head element
 			if (all != null)
@@ -144,7 +143,7 @@ namespace Telerik.RadGridDesign
 						{			
 							if (script.type != null)
 							{
-								if (script.type.ToString().ToLower() == "text/javascript" || ((IHTMLElement)script).getAttribute("language", 0).ToString().ToLower() == "javascript")
+								if (script.type.ToLower() == "text/javascript" || ((IHTMLElement)script).getAttribute("language", 0).ToString().ToLower() == "javascript")
 								{
 									if (bestFit == null)
 									{
