@@ -131,9 +131,9 @@ namespace Telerik.WebControls
 		{
 			ids = ids.Remove(ids.Length - 1, 1);
 			string[] eventSources = ids.Split(';');
-			foreach (string currentClientID in eventSources)
+			foreach (string eventSource in eventSources)
 			{
-				string[] sourceInfo = currentClientID.Split(',');
+				string[] sourceInfo = eventSource.Split(',');
 				string clientId = sourceInfo[0];
 				string exportArgument = sourceInfo[1];
 
@@ -172,9 +172,9 @@ namespace Telerik.WebControls
             ids = ids.Remove(ids.Length - 1, 1);
 
             string[] eventSources = ids.Split(';');
-            foreach (string currentClientID in eventSources)
+            foreach (string eventSource in eventSources)
             {
-                string[] sourceInfo = currentClientID.Split(',');
+                string[] sourceInfo = eventSource.Split(',');
                 string clientId = sourceInfo[0];
                 string exportArgument = sourceInfo[1];
 
@@ -239,8 +239,8 @@ namespace Telerik.WebControls
 		protected void ApplyScrollPosition(string eventArgument)
 		{
 			eventArgument = eventArgument.Remove(eventArgument.Length - 1, 1);
-            string[] scrollAreaIndex = eventArgument.Split(';');
-            foreach (string currentScroll in scrollAreaIndex)
+            string[] scrollAreas = eventArgument.Split(';');
+            foreach (string currentScroll in scrollAreas)
             {
 				string[] sourceInfo = currentScroll.Split(',');
                 string scrollTop = sourceInfo[1];
